@@ -71,6 +71,7 @@ namespace JewelryMaster
 
         Vector2[] mFractalPos = new Vector2[2];
         Color[] mFractalAlpha = new Color[2];
+        static readonly SamplerState mMirrorSampler = new SamplerState { AddressU = TextureAddressMode.Mirror, AddressV = TextureAddressMode.Clamp };
 
 
         //コンストラクタ
@@ -439,10 +440,9 @@ namespace JewelryMaster
             spriteBatch.End();
 
             //フラクタル模様の背景を描画
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
             // Mirror addressing lets a source rectangle four texture widths wide repeat without
             // visible seams.
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Mirror;
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix, mMirrorSampler);
             preState.SourceBlend = Blend.SourceAlpha;
             preState.DestinationBlend = Blend.InverseSourceAlpha;
             // The source rectangle is four times the texture width, so with Mirror addressing the
@@ -451,8 +451,7 @@ namespace JewelryMaster
             spriteBatch.End();
 
             //フラクタル模様のさらに上のレイヤーを描画
-            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Mirror;
+            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix, mMirrorSampler);
             preState.AlphaBlendOperation = BlendFunction.Add;
             preState.SourceBlend = Blend.SourceAlpha;
             preState.DestinationBlend = Blend.InverseSourceAlpha;

@@ -511,9 +511,7 @@ namespace JewelryMaster
         public void Draw(SpriteBatch spriteBatch)
         {
             GraphicsDevice.RenderState.MultiSampleAntiAlias = false;
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix);
-            GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-            GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix, SamplerState.PointClamp);
 
             Vector2 dest = new Vector2(0, 0);
             // The landing shadow is drawn at 40% alpha, at the row where a hard drop would land.

@@ -19,6 +19,9 @@ namespace JewelryMaster
 	{
 		public const int FIELD_WIDTH  = 11;
 		public const int FIELD_HEIGHT = 21;
+		// The play area without the walls and the floor.
+		public const int FIELD_SIZE_X = FIELD_WIDTH - 2;
+		public const int FIELD_SIZE_Y = FIELD_HEIGHT - 1;
 		private float    mJewelUV;
 
 		public SSiege   mMergeNone;		//合体判定お役御免
@@ -535,15 +538,8 @@ namespace JewelryMaster
 			// The early return for pause skips the line that turns it back on.
 			GraphicsDevice.RenderState.MultiSampleAntiAlias = false;
 
-			spriteBatch.Begin( SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix );
-
-			// The sampler is set after Begin because deferred sprite batching with
-			// SaveStateMode.None leaves the state changed here in place until the sprites are
-			// drawn.
-			GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-			GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
-			GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-			GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
+			// The board is sampled with point filtering and wrapped addressing.
+			spriteBatch.Begin( SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Global.mDispMatrix, SamplerState.PointWrap );
 
 
 			Vector2 fieldPos;

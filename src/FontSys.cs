@@ -1,3 +1,4 @@
+using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -9,15 +10,6 @@ namespace JewelryMaster
     /// </summary>
 	public partial class FontSys : Microsoft.Xna.Framework.DrawableGameComponent
 	{
-		//フォントデータ
-		private int[,] mFontData;
-		private int mFontDataSize;
-		private int mFontPageSize;
-		//テクスチャ
-		private Texture2D[] mFontTex;
-
-		//スプライトバッチ
-		private SpriteBatch mSpriteBatch;
 
 		//定数
 		public readonly Rectangle	CELL_INFO;
@@ -25,6 +17,62 @@ namespace JewelryMaster
 
 		//文字コード変換表
 		private int[] UnicodeToSjis;
+
+		//フォントページに並ぶ文字コードの範囲 / The code ranges laid out on the font pages, in order
+		private static readonly int[,] FONT_RANGE = {
+			{ 0x0020, 0x007E },	// ASCII
+			{ 0x00A1, 0x00DF },	// 半角カナ / half-width katakana
+			{ 0x8140, 0x81AC },	// 記号 / symbols
+			{ 0x824F, 0x829A },	// 全角英数 / full-width digits and letters
+			{ 0x829F, 0x82F1 },	// ひらがな / hiragana
+			{ 0x8340, 0x8396 },	// カタカナ / katakana
+		};
+		//ゲーム内の文字列が使う漢字 / The kanji that the game's own strings draw
+		private const string FONT_KANJI = "個値出初力去壁外太好始定宝度感時景期消石示経背表言設語連過鎖開間";
+
+		/// <summary>
+		/// <para>コンストラクタ</para>
+		/// <para>A page is 16 x 16 cells of 64 px; a glyph is 56 px square, 4 px in from its
+		/// cell's corner. Glyphs follow FONT_RANGE, then FONT_KANJI, from page font01 on.</para>
+		/// </summary>
+		public FontSys(Game game)
+			: base(game)
+		{
+			CELL_INFO = new Rectangle(16, 0, 64, 64);
+			FONT_INFO = new Rectangle(4, 4, 56, 56);
+
+			//Unicode -> Shift-JIS (0: none)
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+			Encoding sjis = Encoding.GetEncoding(932, new EncoderReplacementFallback(""), DecoderFallback.ReplacementFallback);
+			UnicodeToSjis = new int[char.MaxValue + 1];
+			char[] one = new char[1];
+			byte[] code = new byte[2];
+			for(int c = 0; c <= char.MaxValue; c++)
+			{
+				if(char.IsSurrogate((char)c)) continue;
+				one[0] = (char)c;
+				int n = sjis.GetBytes(one, 0, 1, code, 0);
+				UnicodeToSjis[c] = (n == 2) ? (code[0] << 8 | code[1]) : (n == 1) ? code[0] : 0;
+			}
+
+			//フォントデータ [先頭コード, 末尾コード, 先頭グリフ]
+			int row = 0;
+			int glyph = 0;
+			for(int i = 0; i < FONT_RANGE.GetLength(0); i++, row++)
+			{
+				mFontData[row, 0] = FONT_RANGE[i, 0];
+				mFontData[row, 1] = FONT_RANGE[i, 1];
+				mFontData[row, 2] = glyph;
+				glyph += FONT_RANGE[i, 1] - FONT_RANGE[i, 0] + 1;
+			}
+			foreach(char k in FONT_KANJI)
+			{
+				mFontData[row, 0] = mFontData[row, 1] = UnicodeToSjis[k];
+				mFontData[row, 2] = glyph++;
+				row++;
+			}
+			mFontDataSize = row;
+		}
 
 		public override void Initialize()
 		{

@@ -23,6 +23,7 @@ namespace JewelryMaster
         RULE_SP3,  //STAGE_3
         RULE_SP4, //STAGE_OCEAN
         RULE_SP5, // DREAM_MODE
+        RULE_03 = RULE_SP3, // the last row the cursor reaches
 
         /*ポーズ画面*/
         PAUSE_CONTINUE = 0,	//リトライ Retry

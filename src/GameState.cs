@@ -2,6 +2,7 @@ namespace JewelryMaster
 {
 	public enum GameState
 	{
+		NONE,			//ゲーム前 / before a game
 		PRE_LOAD,		//事前にロード
 		MODE_SELECT,	//モード選択
 		RULE_SELECT,	//ルール選択

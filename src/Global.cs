@@ -17,7 +17,9 @@ namespace JewelryMaster{
 		public static Matrix mDispMatrix;
 		
 		// エリア [X,Y,W,H]
-		public static readonly Rectangle VIEW_AREA	= new Rectangle( 0, 0, 1920, 1080 );
+		public static readonly int FULL_WIDTH	= 1920;
+		public static readonly int FULL_HEIGHT	= 1080;
+		public static readonly Rectangle VIEW_AREA	= new Rectangle( 0, 0, FULL_WIDTH, FULL_HEIGHT );
 		/// <summary>
 		/// The inner area of the 1920x1080 view keeps a 144 px margin left and right and 108 px top
 		/// and bottom, so HUD items stay visible on TVs that crop the edges.
@@ -35,6 +37,9 @@ namespace JewelryMaster{
 		/// </summary>
 		public static readonly Vector2 DRAW_FIELD_POS	= DRAW_STAGE_POS + new Vector2(  -8f,  32f);
 		public static readonly int DRAW_PARTS_SIZE		= 40;
+		// gfont_01 のセル / the cells of gfont_01
+		public static readonly int DRAW_FONT_WIDTH		= 32;
+		public static readonly int DRAW_FONT_HEIGHT		= 32;
 		
 		// スコアなど
 		public static readonly Vector2 DRAW_PARAM_POS	= new Vector2( 1344f, 192f );

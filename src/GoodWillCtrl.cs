@@ -89,7 +89,7 @@ namespace JewelryMaster
         public static void GameStart()
         {
             // Logs the score before the bonus so the log shows both the old and the new value.
-            if( ( Debug.mDebugOutput & Debug.OUTPUT.GOODWILL ) > 0 )
+            if( ( Debug.mDebugOutput & Debug.DebugOutput.GoodWill ) > 0 )
             {
                 Global.mDebugMsg.AddMsg( string.Format( "{0}開始", Global.mMode.ToString() ), Color.Yellow );
                 Global.mDebugMsg.AddMsg( string.Format( "初期値:{0}", Global.mGameParam.mGoodWill ) );
@@ -98,7 +98,7 @@ namespace JewelryMaster
             Global.mGameParam.mGoodWill += 1500;
             ClampGoodWill();
 
-            if( ( Debug.mDebugOutput & Debug.OUTPUT.GOODWILL ) > 0 )
+            if( ( Debug.mDebugOutput & Debug.DebugOutput.GoodWill ) > 0 )
             {
                 Global.mDebugMsg.AddMsg( string.Format( "ゲーム開始:{0}(+1500)", Global.mGameParam.mGoodWill ) );
             }
@@ -133,7 +133,7 @@ namespace JewelryMaster
             Global.mGameParam.mGoodWill += Point;
             ClampGoodWill();
 
-            if( ( Debug.mDebugOutput & Debug.OUTPUT.GOODWILL ) > 0 )
+            if( ( Debug.mDebugOutput & Debug.DebugOutput.GoodWill ) > 0 )
             {
                 Global.mDebugMsg.AddMsg( string.Format( "{0}{1}個消去:{2}(+{3})", _JewelColor.ToString(), _JewelCount, Global.mGameParam.mGoodWill, Point ) );
             }
@@ -161,7 +161,7 @@ namespace JewelryMaster
                 Global.mGameParam.mGoodWill += Point;
                 ClampGoodWill();
 
-                if( ( Debug.mDebugOutput & Debug.OUTPUT.GOODWILL ) > 0 )
+                if( ( Debug.mDebugOutput & Debug.DebugOutput.GoodWill ) > 0 )
                 {
                     Global.mDebugMsg.AddMsg( string.Format( "{0}連鎖:{1}(+{2})", _Combo, Global.mGameParam.mGoodWill, Point ) );
                 }
@@ -189,7 +189,7 @@ namespace JewelryMaster
             Global.mGameParam.mGoodWill -= Point;
             ClampGoodWill();
 
-            if( ( Debug.mDebugOutput & Debug.OUTPUT.GOODWILL ) > 0 )
+            if( ( Debug.mDebugOutput & Debug.DebugOutput.GoodWill ) > 0 )
             {
                 Global.mDebugMsg.AddMsg( string.Format( "経過時間ペナルティ:{0}(-{1})", Global.mGameParam.mGoodWill, Point ) );
             }
@@ -219,7 +219,7 @@ namespace JewelryMaster
                 Global.mGameParam.mGoodWill -= Point;
                 ClampGoodWill();
 
-                if( ( Debug.mDebugOutput & Debug.OUTPUT.GOODWILL ) > 0 )
+                if( ( Debug.mDebugOutput & Debug.DebugOutput.GoodWill ) > 0 )
                 {
                     Global.mDebugMsg.AddMsg( string.Format( "ゲームオーバー:{0}(-{1})", Global.mGameParam.mGoodWill, Point ) );
                 }
@@ -234,7 +234,7 @@ namespace JewelryMaster
             Global.mGameParam.mGoodWill -= Point;
             ClampGoodWill();
 
-            if( ( Debug.mDebugOutput & Debug.OUTPUT.GOODWILL ) > 0 )
+            if( ( Debug.mDebugOutput & Debug.DebugOutput.GoodWill ) > 0 )
             {
                 Global.mDebugMsg.AddMsg( string.Format( "ゲームクリア: {0}(-{1})", Global.mGameParam.mGoodWill, Point ) );
             }

@@ -49,9 +49,9 @@ namespace JewelryMaster
         {
             //ｷｰ情報を作成
             byte key = 0;
-            // Bit 0x80 of mMove enables the D-pad and bit 0x40 enables the left stick; with both
+            // RightStick (0x80) in mMove enables the D-pad and LeftStick (0x40) the left stick; with both
             // set, either one sets the same direction bits.
-            if((SaveData.mKeyConfig.mMove & 0x80) == 0x80){
+            if((SaveData.mKeyConfig.mMove & Buttons.RightStick) == Buttons.RightStick){
                 if (CurrentGamePadStates.IsButtonDown(Buttons.DPadUp)) {
                     // Key byte layout: bit0 up, bit1 down, bit2 left, bit3 right, bit4 left spin,
                     // bit5 right spin. Recording and replay both depend on this order.
@@ -67,7 +67,7 @@ namespace JewelryMaster
                     key |= 1 << 3;
                 }
             }
-            if((SaveData.mKeyConfig.mMove & 0x40) == 0x40){
+            if((SaveData.mKeyConfig.mMove & Buttons.LeftStick) == Buttons.LeftStick){
                 float x, y;
                 x = CurrentGamePadStates.ThumbSticks.Left.X;
                 y = CurrentGamePadStates.ThumbSticks.Left.Y;

@@ -40,7 +40,8 @@ namespace JewelryMaster
 
         public static ScenarioID [] mScenario = new ScenarioID[3];
         public static int [] mGoodWill = new int[3];
-        public static Record[,] mRecord = new Record[3, 5];
+        public const int RECORD_NUM = 5;
+        public static Record[,] mRecord = new Record[3, RECORD_NUM];
 
         public static readonly int REPLAY_NUM = 10;
         public static readonly int REPLAY_LENGTH = 72000;

@@ -157,7 +157,7 @@ namespace JewelryMaster
             mSecretState = SecretState.Judge;
         }
 
-        public override void LoadContent(Game game)
+        public override void LoadContent(Microsoft.Xna.Framework.Game game)
         {
             base.LoadContent(game);
 

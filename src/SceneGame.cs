@@ -258,7 +258,7 @@ namespace JewelryMaster
                             switch (Global.mMode)
                             {
                                 case GameMode.HARD:
-                                    bgComponent = new BG_Hard(Game);
+                                    bgComponent = new BG_Hard((Game)Game);
                                     break;
                             }
                             Game.Components.Add(bgComponent);
@@ -321,7 +321,7 @@ namespace JewelryMaster
                                 switch (Global.mMode)
                                 {
                                     case GameMode.HARD:
-                                        bgComponent = new BG_Hard(Game);
+                                        bgComponent = new BG_Hard((Game)Game);
                                         break;
                                 }
                                 Game.Components.Add(bgComponent);
@@ -1586,7 +1586,8 @@ namespace JewelryMaster
         public override void Draw(GameTime gameTime)
         {
             //閲覧用ゲーム画面の描画
-            if (Global.mState == GameState.NONE)
+            // Nothing is drawn until PRE_LOAD has built the background and the scenario.
+            if (Global.mState <= GameState.PRE_LOAD)
             {
                 return;
             }

@@ -1,7 +1,6 @@
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using JewelryMaster.GCS;
 using JewelryMaster.MessageList;
 
 namespace JewelryMaster

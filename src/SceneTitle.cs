@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Storage;
 using System;
 using System.Threading;
 
@@ -302,13 +303,13 @@ namespace JewelryMaster
         case SceneTitle.State.LOGO_FADE_IN:
         case SceneTitle.State.LOGO_VIEW:
         case SceneTitle.State.LOGO_FADE_OUT:
-          this.spriteBatch.Draw(this.mLogoTex, new Vector2(0.0f, 0.0f), Microsoft.Xna.Framework.Graphics.Color.White);
+          this.spriteBatch.Draw(this.mLogoTex, new Vector2(0.0f, 0.0f), Color.White);
           break;
         case SceneTitle.State.PRE_LOAD:
-          this.spriteBatch.Draw(this.mLogoTex, new Vector2(0.0f, 0.0f), Microsoft.Xna.Framework.Graphics.Color.White);
+          this.spriteBatch.Draw(this.mLogoTex, new Vector2(0.0f, 0.0f), Color.White);
           break;
         default:
-          this.spriteBatch.Draw(this.mTitleTex, new Vector2(0.0f, 0.0f), Microsoft.Xna.Framework.Graphics.Color.White);
+          this.spriteBatch.Draw(this.mTitleTex, new Vector2(0.0f, 0.0f), Color.White);
           // The prompt blinks on a 120-frame cycle: it is visible for frames 0–89 and hidden for
           // 90–119 of each cycle.
           if (this.mTime % 120 < 90)
@@ -319,8 +320,8 @@ namespace JewelryMaster
             Vector2 vector2 = font.MeasureString(str);
             // The black copy is drawn first, offset by 4 px, so the white text on top gets a drop
             // shadow. Immediate sort mode keeps this draw order.
-            this.spriteBatch.DrawString(Global.mFont, str, new Vector2(360f + 4f, 778f + 4f), Microsoft.Xna.Framework.Graphics.Color.Black);
-            this.spriteBatch.DrawString(Global.mFont, str, new Vector2(360f, 778f), Microsoft.Xna.Framework.Graphics.Color.White);
+            this.spriteBatch.DrawString(Global.mFont, str, new Vector2(360f + 4f, 778f + 4f), Color.Black);
+            this.spriteBatch.DrawString(Global.mFont, str, new Vector2(360f, 778f), Color.White);
             break;
           }
           else
