@@ -35,12 +35,13 @@ namespace JewelryMaster
         public InputTime RepeatState ;
 
         /// <summary>
-        /// Only the gamepad state is refreshed here; the keyboard fields keep whatever was last
-        /// assigned, so the keyboard menu checks depend on other code updating them.
+        /// Refreshes the gamepad and the keyboard state once a frame.
         /// </summary>
         public void Update() {
             LastGamePadStates = CurrentGamePadStates;
             CurrentGamePadStates = GamePad.GetState(PlayerIndex);
+            LastKeyboardStates = CurrentKeyboardStates;
+            CurrentKeyboardStates = Keyboard.GetState();
         }
         /// <summary>
         /// ゲームの入力情報を作成する

@@ -63,11 +63,11 @@ namespace JewelryMaster
             }
 
             // config
-            mKeyConfig.mRightRot = Buttons.RightTrigger;
-            mKeyConfig.mLeftRot = Buttons.LeftTrigger;
-            // Buttons is a flag enum, so mMove holds both shoulder buttons at once and is saved as
-            // one int.
-            mKeyConfig.mMove = Buttons.RightShoulder | Buttons.LeftShoulder;
+            mKeyConfig.mRightRot = Buttons.B;
+            mKeyConfig.mLeftRot = Buttons.A;
+            // Buttons is a flag enum, so mMove holds both movement bits at once (the D-pad and the
+            // left stick, as Input.CreateGameInput reads them) and is saved as one int.
+            mKeyConfig.mMove = Buttons.LeftStick | Buttons.RightStick;
         }
 
         public static bool Load(BinaryReader br)

@@ -3,6 +3,7 @@ extern alias JewelryMasterGame;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -15,14 +16,20 @@ using GamePad = JewelryMasterGame::Microsoft.Xna.Framework.Input.GamePad;
 namespace JewelryMaster.Tests
 {
 	/// <summary>
-	/// Runs the real Game in its own loop (a window under Xvfb), one Update and Draw a frame, and
-	/// steps a test script once a frame before the game's own Update.
+	/// The real Game, running in its own loop (a window under Xvfb) on a thread of its own for the
+	/// whole test run, one Update and Draw a frame. Each test hands it a script, stepped once a
+	/// frame before the game's own Update, which starts again from the title.
 	/// </summary>
 	public class GameRunner : JewelryMaster.Game
 	{
+		static GameRunner sGame;
+		static readonly object sLock = new object();
+
+		Func<GameRunner, IEnumerable<bool>> mPending;
+		bool mPendingPurchased;
 		IEnumerator<bool> mScript;
 		Exception mFailure;
-		public int Frame;
+		readonly ManualResetEventSlim mDone = new ManualResetEventSlim();
 
 		GameRunner()
 		{
@@ -34,18 +41,30 @@ namespace JewelryMaster.Tests
 			graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 0;
 		}
 
-		/// <summary>Starts a fresh game and runs the script to its end: each yield is one frame.</summary>
+		/// <summary>Runs the script from a fresh title to its end: each yield is one frame.</summary>
 		public static void Run(Func<GameRunner, IEnumerable<bool>> script, bool purchased = false)
 		{
-			Guide.SetPurchasedForTest(purchased);
-			GamePad.SetState(null);
-			StorageDevice.RootPath = Path.Combine(Path.GetTempPath(), "jm-tests-" + Guid.NewGuid().ToString("N"));
-			StorageDevice.HardDrive.IsConnected = true;
-			using (var game = new GameRunner())
+			lock (sLock)
 			{
-				game.mScript = script(game).GetEnumerator();
-				game.Run();
-				GamePad.SetState(null);
+				if (sGame == null)
+				{
+					var started = new ManualResetEventSlim();
+					var thread = new Thread(() =>
+					{
+						sGame = new GameRunner();
+						started.Set();
+						sGame.Run();
+					});
+					thread.IsBackground = true;
+					thread.Start();
+					started.Wait();
+				}
+				GameRunner game = sGame;
+				game.mDone.Reset();
+				game.mFailure = null;
+				game.mPendingPurchased = purchased;
+				game.mPending = script;
+				Assert.True(game.mDone.Wait(TimeSpan.FromMinutes(5)), "the script did not finish");
 				if (game.mFailure != null)
 					System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(game.mFailure).Throw();
 			}
@@ -53,7 +72,19 @@ namespace JewelryMaster.Tests
 
 		protected override void Update(GameTime gameTime)
 		{
-			Frame++;
+			if (mScript == null && mPending != null)
+			{
+				Guide.SetPurchasedForTest(mPendingPurchased);
+				GamePad.SetState(null);
+				StorageDevice.RootPath = Path.Combine(Path.GetTempPath(), "jm-tests-" + Guid.NewGuid().ToString("N"));
+				StorageDevice.HardDrive.IsConnected = true;
+				StorageManager.mStorageDevice = null;
+				SaveData.Init();
+				Global.currentSceneID = SceneID.NONE;
+				Global.nextSceneID = SceneID.TITLE;
+				mScript = mPending(this).GetEnumerator();
+				mPending = null;
+			}
 			if (mScript != null)
 			{
 				bool more;
@@ -67,11 +98,7 @@ namespace JewelryMaster.Tests
 					more = false;
 				}
 				if (!more)
-				{
-					mScript = null;
-					Exit();
-					return;
-				}
+					Finish();
 			}
 			try
 			{
@@ -79,9 +106,7 @@ namespace JewelryMaster.Tests
 			}
 			catch (Exception e)
 			{
-				mFailure ??= e;
-				mScript = null;
-				Exit();
+				Fail(e);
 			}
 		}
 
@@ -93,10 +118,23 @@ namespace JewelryMaster.Tests
 			}
 			catch (Exception e)
 			{
-				mFailure ??= e;
-				mScript = null;
-				Exit();
+				Fail(e);
 			}
+		}
+
+		void Fail(Exception e)
+		{
+			if (mScript == null)
+				throw e;
+			mFailure ??= e;
+			Finish();
+		}
+
+		void Finish()
+		{
+			mScript = null;
+			GamePad.SetState(null);
+			mDone.Set();
 		}
 
 		/// <summary>Player one's pad holds these buttons (none: released).</summary>
@@ -124,7 +162,7 @@ namespace JewelryMaster.Tests
 			}
 		}
 
-		/// <summary>From a fresh start to the main menu, through the title.</summary>
+		/// <summary>From the title to the main menu.</summary>
 		public IEnumerable<bool> ToMainMenu()
 		{
 			foreach (var f in Until(() => Global.currentSceneID == SceneID.TITLE, 10, "the title")) yield return f;

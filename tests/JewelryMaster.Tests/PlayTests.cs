@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace JewelryMaster.Tests
+{
+	/// <summary>A game started from the main menu, through the real Game and the stand-in pad.</summary>
+	public class PlayTests
+	{
+		/// <summary>From the main menu's GAME START to the first block under control.</summary>
+		internal static IEnumerable<bool> ToFirstBlock(GameRunner game)
+		{
+			foreach (var f in game.ToMainMenu()) yield return f;
+			foreach (var f in game.Press(Buttons.A)) yield return f;
+			foreach (var f in game.Until(() => Global.currentSceneID == SceneID.GAME, 200, "the game scene")) yield return f;
+			foreach (var f in game.Until(() => Global.mState == GameState.BLOCK_MOVE, 600, "the first block")) yield return f;
+		}
+
+		[Fact]
+		public void BlockMovesRotatesAndLocks()
+		{
+			GameRunner.Run(game => BlockMovesRotatesAndLocksScript(game));
+		}
+
+		static IEnumerable<bool> BlockMovesRotatesAndLocksScript(GameRunner game)
+		{
+			foreach (var f in ToFirstBlock(game)) yield return f;
+			Block block = Global.mCtrlBlock;
+			int x = block.mPosX;
+			foreach (var f in game.Press(Buttons.DPadLeft)) yield return f;
+			Assert.Equal(x - 1, block.mPosX);
+
+			BlockSpin spin = block.mSpin;
+			foreach (var f in game.Press(Buttons.B)) yield return f;
+			Assert.NotEqual(spin, block.mSpin);
+
+			// Down held: the block drops and locks at once when it lands.
+			GameRunner.Hold(Buttons.DPadDown);
+			foreach (var f in game.Until(() => Global.mState != GameState.BLOCK_MOVE, 200, "the block to lock")) yield return f;
+			GameRunner.Hold();
+			Assert.Equal(4, Global.mField.mPartsNum);
+			foreach (var f in game.Until(() => Global.mState == GameState.BLOCK_MOVE, 400, "the next block")) yield return f;
+		}
+
+		[Fact]
+		public void StartPausesAndRetireReturnsToTheMenu()
+		{
+			GameRunner.Run(game => PauseScript(game));
+		}
+
+		static IEnumerable<bool> PauseScript(GameRunner game)
+		{
+			foreach (var f in ToFirstBlock(game)) yield return f;
+			foreach (var f in game.Press(Buttons.Start)) yield return f;
+			Assert.Equal(GameState.PAUSE, Global.mState);
+			for (int i = 0; i < 10; i++) yield return true;
+			Assert.Equal(GameState.PAUSE, Global.mState);
+
+			foreach (var f in game.Press(Buttons.DPadDown)) yield return f;
+			foreach (var f in game.Press(Buttons.A)) yield return f;
+			foreach (var f in game.Until(() => Global.mState == GameState.GAME_OVER_3, 600, "the game over")) yield return f;
+			foreach (var f in game.Press(Buttons.A)) yield return f;
+			foreach (var f in game.Until(() => Global.currentSceneID == SceneID.MAIN_MENU, 200, "the main menu")) yield return f;
+		}
+
+		[Fact]
+		public void TrialClearLevelEndsInTheEndingAndReturnsToTheMenu()
+		{
+			GameRunner.Run(game => TrialClearScript(game));
+		}
+
+		static IEnumerable<bool> TrialClearScript(GameRunner game)
+		{
+			foreach (var f in ToFirstBlock(game)) yield return f;
+			Assert.Equal(200, Global.mGameParam.mClearLevel);
+			// Stone lines have carried the level up to the trial's clear level.
+			Global.mGameParam.mLevel = Global.mGameParam.mClearLevel;
+			GameRunner.Hold(Buttons.DPadDown);
+			foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_1, 400, "the clear")) yield return f;
+			GameRunner.Hold();
+			foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_4 && Global.mStateTime > 61, 1000, "the ending")) yield return f;
+			foreach (var f in game.Press(Buttons.B)) yield return f;
+			foreach (var f in game.Until(() => Global.currentSceneID == SceneID.MAIN_MENU, 300, "the main menu")) yield return f;
+		}
+	}
+}
