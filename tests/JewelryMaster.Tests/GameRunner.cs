@@ -31,6 +31,9 @@ namespace JewelryMaster.Tests
 		Exception mFailure;
 		readonly ManualResetEventSlim mDone = new ManualResetEventSlim();
 
+		/// <summary>The game asked to end its run (the exit is held back for the next test).</summary>
+		public bool ExitRequested;
+
 		GameRunner()
 		{
 			IsFixedTimeStep = false;
@@ -82,6 +85,7 @@ namespace JewelryMaster.Tests
 				SaveData.Init();
 				Global.currentSceneID = SceneID.NONE;
 				Global.nextSceneID = SceneID.TITLE;
+				ExitRequested = false;
 				mScript = mPending(this).GetEnumerator();
 				mPending = null;
 			}
@@ -122,6 +126,12 @@ namespace JewelryMaster.Tests
 			}
 		}
 
+		protected override void OnExiting(object sender, ExitingEventArgs args)
+		{
+			ExitRequested = true;
+			args.Cancel = true;
+		}
+
 		void Fail(Exception e)
 		{
 			if (mScript == null)
@@ -160,6 +170,24 @@ namespace JewelryMaster.Tests
 				Assert.True(i < maxFrames, "timed out waiting for " + what);
 				yield return true;
 			}
+		}
+
+		/// <summary>Moves the main menu's cursor to the entry and chooses it.</summary>
+		public IEnumerable<bool> ChooseMenu(GameMenu entry)
+		{
+			while (Global.mMenu != entry)
+				foreach (var f in Press(Global.mMenu < entry ? Buttons.DPadDown : Buttons.DPadUp)) yield return f;
+			Assert.Equal(entry, Global.mMenu);
+			foreach (var f in Press(Buttons.A)) yield return f;
+		}
+
+		/// <summary>The running component of that type.</summary>
+		public T Scene<T>() where T : class
+		{
+			foreach (var c in Components)
+				if (c is T t)
+					return t;
+			return null;
 		}
 
 		/// <summary>From the title to the main menu.</summary>
