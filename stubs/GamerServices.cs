@@ -33,6 +33,9 @@ namespace Microsoft.Xna.Framework.GamerServices
 		/// <summary>The title of the last message box shown.</summary>
 		public static string LastMessageBoxTitle { get; private set; }
 
+		/// <summary>The text of every message box shown.</summary>
+		public static readonly List<string> ShownMessages = new List<string>();
+
 		/// <summary>For tests only: marks the title purchased (or a trial again).</summary>
 		public static void SetPurchasedForTest(bool purchased)
 		{
@@ -53,6 +56,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 		public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
 		{
 			LastMessageBoxTitle = title;
+			ShownMessages.Add(text);
 			int? answer = sAnswers.Count > 0 ? sAnswers.Dequeue() : focusButton;
 			return Complete(answer, callback, state);
 		}

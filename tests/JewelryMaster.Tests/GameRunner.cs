@@ -86,6 +86,7 @@ namespace JewelryMaster.Tests
 				Global.currentSceneID = SceneID.NONE;
 				Global.nextSceneID = SceneID.TITLE;
 				ExitRequested = false;
+				Guide.ShownMessages.Clear();
 				mScript = mPending(this).GetEnumerator();
 				mPending = null;
 			}
@@ -178,6 +179,14 @@ namespace JewelryMaster.Tests
 			while (Global.mMenu != entry)
 				foreach (var f in Press(Global.mMenu < entry ? Buttons.DPadDown : Buttons.DPadUp)) yield return f;
 			Assert.Equal(entry, Global.mMenu);
+			foreach (var f in Press(Buttons.A)) yield return f;
+		}
+
+		/// <summary>In the key config: down to its last row and confirm.</summary>
+		public IEnumerable<bool> ChooseKeyConfigConfirm()
+		{
+			while (Global.mMenu != GameMenu.MAIN_SCREEN_SAVER)
+				foreach (var f in Press(Buttons.DPadDown)) yield return f;
 			foreach (var f in Press(Buttons.A)) yield return f;
 		}
 
