@@ -309,6 +309,7 @@ namespace JewelryMaster
 
                     // リプレイはGameStartより先に遷移する
                     Global.mMode = mReplay.mMode;
+                    Global.mRule = mReplay.mRule;
 
                     // リプレイ用BGMは今は無い
                     Global.audioManager.StopBGM();

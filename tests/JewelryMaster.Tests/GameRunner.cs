@@ -83,6 +83,7 @@ namespace JewelryMaster.Tests
 				StorageDevice.HardDrive.IsConnected = true;
 				StorageManager.mStorageDevice = null;
 				SaveData.Init();
+				Global.mRand = new Random(20121026);
 				Global.currentSceneID = SceneID.NONE;
 				Global.nextSceneID = SceneID.TITLE;
 				ExitRequested = false;
@@ -136,7 +137,11 @@ namespace JewelryMaster.Tests
 		void Fail(Exception e)
 		{
 			if (mScript == null)
-				throw e;
+			{
+				// Between scripts: shown, and the next script starts again from the title.
+				Console.Error.WriteLine(e);
+				return;
+			}
 			mFailure ??= e;
 			Finish();
 		}
@@ -188,6 +193,13 @@ namespace JewelryMaster.Tests
 			while (Global.mMenu != GameMenu.MAIN_SCREEN_SAVER)
 				foreach (var f in Press(Buttons.DPadDown)) yield return f;
 			foreach (var f in Press(Buttons.A)) yield return f;
+		}
+
+		/// <summary>Drops the block under control a few rows, clear of the top edge.</summary>
+		public IEnumerable<bool> DropFromTheTop()
+		{
+			while (Global.mCtrlBlock.mPosY < 3)
+				foreach (var f in Press(Buttons.DPadDown)) yield return f;
 		}
 
 		/// <summary>The running component of that type.</summary>

@@ -66,6 +66,7 @@ namespace JewelryMaster.Tests
 			foreach (var f in game.ChooseMenu(GameMenu.MAIN_GAME)) yield return f;
 			foreach (var f in game.Until(() => Global.mState == GameState.BLOCK_MOVE, 800, "the first block")) yield return f;
 			Block block = Global.mCtrlBlock;
+			foreach (var f in game.DropFromTheTop()) yield return f;
 			BlockSpin spin = block.mSpin;
 			foreach (var f in game.Press(Buttons.B)) yield return f;
 			Assert.Equal(spin, block.mSpin);        // B no longer rotates

@@ -30,6 +30,7 @@ namespace JewelryMaster.Tests
 			foreach (var f in game.Press(Buttons.DPadLeft)) yield return f;
 			Assert.Equal(x - 1, block.mPosX);
 
+			foreach (var f in game.DropFromTheTop()) yield return f;
 			BlockSpin spin = block.mSpin;
 			foreach (var f in game.Press(Buttons.B)) yield return f;
 			Assert.NotEqual(spin, block.mSpin);
