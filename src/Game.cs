@@ -168,6 +168,19 @@ namespace JewelryMaster
             Components.Add(Global.mTransition);
             mCoreComponentNum++;
 
+#if DEBUG
+            //デバッグ用コンポーネント (デバッグメニュー、セーフエリア、タイムルーラー)
+            Components.Add(new Debug(this));
+            mCoreComponentNum++;
+
+            Components.Add(new SafeArea(this));
+            mCoreComponentNum++;
+
+            Global.mTimeRuler = new TimeRuler(this);
+            Components.Add(Global.mTimeRuler);
+            mCoreComponentNum++;
+#endif
+
             base.Initialize();
 		}
 

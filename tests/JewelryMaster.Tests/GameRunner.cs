@@ -84,6 +84,7 @@ namespace JewelryMaster.Tests
 				StorageManager.mStorageDevice = null;
 				SaveData.Init();
 				Global.mRand = new Random(20121026);
+				Debug.mPause = Debug.mStep = Debug.mSafeAreaVisible = false;
 				Global.currentSceneID = SceneID.NONE;
 				Global.nextSceneID = SceneID.TITLE;
 				ExitRequested = false;
