@@ -65,23 +65,32 @@ namespace JewelryMaster.Tests
 		}
 
 		[Fact]
-		public void TrialClearLevelEndsInTheEndingAndReturnsToTheMenu()
+		public void ClearLevelEndsInTheEndingAndReturnsToTheMenu()
 		{
-			GameRunner.Run(game => TrialClearScript(game));
+			GameRunner.Run(game => ClearScript(game, 200));
+			GameRunner.Run(game => ClearScript(game, 999), purchased: true);
 		}
 
-		static IEnumerable<bool> TrialClearScript(GameRunner game)
+		static IEnumerable<bool> ClearScript(GameRunner game, int clearLevel)
 		{
 			foreach (var f in ToFirstBlock(game)) yield return f;
-			Assert.Equal(200, Global.mGameParam.mClearLevel);
-			// Stone lines have carried the level up to the trial's clear level.
+			Assert.Equal(clearLevel, Global.mGameParam.mClearLevel);
+			// Stone lines have carried the level up to the clear level.
 			Global.mGameParam.mLevel = Global.mGameParam.mClearLevel;
 			GameRunner.Hold(Buttons.DPadDown);
 			foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_1, 400, "the clear")) yield return f;
 			GameRunner.Hold();
-			foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_4 && Global.mStateTime > 61, 1000, "the ending")) yield return f;
-			foreach (var f in game.Press(Buttons.B)) yield return f;
+			foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_4, 1000, "the ending")) yield return f;
+			// The trial goes on with B after a second, the full game with A after five.
+			Microsoft.Xna.Framework.Input.Buttons next = clearLevel == 200 ? Buttons.B : Buttons.A;
+			for (int i = 0; Global.mState == GameState.GAME_CLEAR_4; i++)
+			{
+				Assert.True(i < 400, "the ending stays");
+				foreach (var f in game.Press(next)) yield return f;
+			}
 			foreach (var f in game.Until(() => Global.currentSceneID == SceneID.MAIN_MENU, 300, "the main menu")) yield return f;
+			if (clearLevel == 999)
+				Assert.Equal(-1, SaveData.mRecord[(int)GameMode.HARD, 0].mLevel);   // shown as cleared
 		}
 	}
 }
