@@ -79,12 +79,18 @@ namespace JewelryMaster.Tests
 			{
 				Guide.SetPurchasedForTest(mPendingPurchased);
 				GamePad.SetState(null);
-				StorageDevice.RootPath = Path.Combine(Path.GetTempPath(), "jm-tests-" + Guid.NewGuid().ToString("N"));
+				StorageDevice.RootPath = Path.Combine(Path.GetTempPath(), "jm-tests-" + Environment.ProcessId);
+				if (Directory.Exists(StorageDevice.RootPath))
+					Directory.Delete(StorageDevice.RootPath, true);
 				StorageDevice.HardDrive.IsConnected = true;
 				StorageManager.mStorageDevice = null;
 				SaveData.Init();
+				Array.Clear(SaveData.mRecord);
+				Array.Clear(SaveData.mGoodWill);
+				Array.Clear(SaveData.mScenario);
 				Global.mRand = new Random(20121026);
 				Debug.mPause = Debug.mStep = Debug.mSafeAreaVisible = false;
+				Global.mState = GameState.NONE;
 				Global.currentSceneID = SceneID.NONE;
 				Global.nextSceneID = SceneID.TITLE;
 				ExitRequested = false;
@@ -186,6 +192,14 @@ namespace JewelryMaster.Tests
 				foreach (var f in Press(Global.mMenu < entry ? Buttons.DPadDown : Buttons.DPadUp)) yield return f;
 			Assert.Equal(entry, Global.mMenu);
 			foreach (var f in Press(Buttons.A)) yield return f;
+		}
+
+		/// <summary>From the main menu, GAME START to the first block under control.</summary>
+		public IEnumerable<bool> StartGame()
+		{
+			foreach (var f in ChooseMenu(GameMenu.MAIN_GAME)) yield return f;
+			foreach (var f in Until(() => Global.currentSceneID == SceneID.GAME, 200, "the game scene")) yield return f;
+			foreach (var f in Until(() => Global.mState == GameState.BLOCK_MOVE, 800, "the first block")) yield return f;
 		}
 
 		/// <summary>In the key config: down to its last row and confirm.</summary>

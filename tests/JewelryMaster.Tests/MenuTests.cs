@@ -63,8 +63,7 @@ namespace JewelryMaster.Tests
 			Assert.Equal(Buttons.LeftStick, SaveData.mKeyConfig.mMove);
 
 			foreach (var f in game.Until(() => !Global.mTransition.IsMove, 200, "the menu's fade-in")) yield return f;
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_GAME)) yield return f;
-			foreach (var f in game.Until(() => Global.mState == GameState.BLOCK_MOVE, 800, "the first block")) yield return f;
+			foreach (var f in game.StartGame()) yield return f;
 			Block block = Global.mCtrlBlock;
 			foreach (var f in game.DropFromTheTop()) yield return f;
 			BlockSpin spin = block.mSpin;

@@ -11,9 +11,7 @@ namespace JewelryMaster.Tests
 		internal static IEnumerable<bool> ToFirstBlock(GameRunner game)
 		{
 			foreach (var f in game.ToMainMenu()) yield return f;
-			foreach (var f in game.Press(Buttons.A)) yield return f;
-			foreach (var f in game.Until(() => Global.currentSceneID == SceneID.GAME, 200, "the game scene")) yield return f;
-			foreach (var f in game.Until(() => Global.mState == GameState.BLOCK_MOVE, 600, "the first block")) yield return f;
+			foreach (var f in game.StartGame()) yield return f;
 		}
 
 		[Fact]

@@ -10,8 +10,7 @@ namespace JewelryMaster.Tests
 		/// <summary>From the main menu, a game played to its game over and back to the menu.</summary>
 		static IEnumerable<bool> PlayToGameOver(GameRunner game)
 		{
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_GAME)) yield return f;
-			foreach (var f in game.Until(() => Global.mState == GameState.BLOCK_MOVE, 800, "the first block")) yield return f;
+			foreach (var f in game.StartGame()) yield return f;
 			for (int block = 0; Global.mState < GameState.GAME_OVER_1 || Global.mState > GameState.GAME_OVER_3; block++)
 			{
 				Assert.True(block < 200, "no game over");
