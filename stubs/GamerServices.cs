@@ -126,13 +126,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 		public PlayerIndex PlayerIndex { get; }
 
 		public bool IsSignedInToLive => false;
-
-		/// <summary>For tests: signs this profile out, as the console's Guide did.</summary>
-		public void SignOutForTest()
-		{
-			sSignedIn.Remove(this);
-			SignedOut?.Invoke(null, new SignedOutEventArgs(this));
-		}
 	}
 
 	public class SignedOutEventArgs : EventArgs
