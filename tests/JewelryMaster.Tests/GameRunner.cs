@@ -66,7 +66,7 @@ namespace JewelryMaster.Tests
 				game.mDone.Reset();
 				game.mFailure = null;
 				game.mPendingPurchased = purchased;
-				game.mPending = script;
+				Volatile.Write(ref game.mPending, script);
 				Assert.True(game.mDone.Wait(TimeSpan.FromMinutes(5)), "the script did not finish");
 				if (game.mFailure != null)
 					System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(game.mFailure).Throw();
@@ -75,7 +75,7 @@ namespace JewelryMaster.Tests
 
 		protected override void Update(GameTime gameTime)
 		{
-			if (mScript == null && mPending != null)
+			if (mScript == null && Volatile.Read(ref mPending) != null)
 			{
 				Guide.SetPurchasedForTest(mPendingPurchased);
 				GamePad.SetState(null);
