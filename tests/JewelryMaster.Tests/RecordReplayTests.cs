@@ -144,6 +144,38 @@ namespace JewelryMaster.Tests
 		}
 
 		[Fact]
+		public void ReplayListBrowsesAndDeletes()
+		{
+			GameRunner.Run(game => DeleteScript(game), purchased: true);
+		}
+
+		static IEnumerable<bool> DeleteScript(GameRunner game)
+		{
+			foreach (var f in game.ToMainMenu()) yield return f;
+			for (int i = 0; i < 3; i++)
+			{
+				SaveData.Replay r = SaveData.mReplayList[i];
+				r.mEnable = true;
+				r.mScore = 1000 + i;
+				SaveData.mReplayList[i] = r;
+			}
+			foreach (var f in game.ChooseMenu(GameMenu.MAIN_REPLAY)) yield return f;
+			foreach (var f in game.Until(() => game.Scene<SceneReplay>() != null && !Global.mTransition.IsMove, 200, "the replays")) yield return f;
+			for (int i = 0; i < 5; i++) yield return true;
+			foreach (var f in game.Press(Buttons.DPadDown)) yield return f;
+			Assert.Equal(1, Global.mRecordIdx);
+
+			// X asks, and A with both shoulders held erases.
+			foreach (var f in game.Press(Buttons.X)) yield return f;
+			GameRunner.Hold(Buttons.A, Buttons.LeftShoulder, Buttons.RightShoulder);
+			yield return true;
+			GameRunner.Hold();
+			Assert.Equal(SaveData.REPLAY_NUM, SaveData.mReplayList.Count);
+			Assert.Equal(1002, SaveData.mReplayList[1].mScore);
+			Assert.False(SaveData.mReplayList[SaveData.REPLAY_NUM - 1].mEnable);
+		}
+
+		[Fact]
 		public void ScreenSaverColourCycleWrapsBothWays()
 		{
 			GameRunner.Run(game => ScreenSaverScript(game), purchased: true);
