@@ -194,6 +194,13 @@ namespace JewelryMaster.Tests
 			foreach (var f in Press(Buttons.A)) yield return f;
 		}
 
+		/// <summary>Chooses the main menu's entry and waits until its scene has faded in.</summary>
+		public IEnumerable<bool> OpenFromMenu<T>(GameMenu entry) where T : class
+		{
+			foreach (var f in ChooseMenu(entry)) yield return f;
+			foreach (var f in Until(() => Scene<T>() != null && !Global.mTransition.IsMove, 200, typeof(T).Name)) yield return f;
+		}
+
 		/// <summary>From the main menu, GAME START to the first block under control.</summary>
 		public IEnumerable<bool> StartGame()
 		{

@@ -18,8 +18,7 @@ namespace JewelryMaster.Tests
 		static IEnumerable<bool> ManualScript(GameRunner game)
 		{
 			foreach (var f in game.ToMainMenu()) yield return f;
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_MANUAL)) yield return f;
-			foreach (var f in game.Until(() => game.Scene<SceneManual>() != null && !Global.mTransition.IsMove, 200, "the manual")) yield return f;
+			foreach (var f in game.OpenFromMenu<SceneManual>(GameMenu.MAIN_MANUAL)) yield return f;
 			FieldInfo page = typeof(SceneManual).GetField("mPage", BindingFlags.NonPublic | BindingFlags.Instance);
 			SceneManual manual = game.Scene<SceneManual>();
 			yield return true;
@@ -43,8 +42,7 @@ namespace JewelryMaster.Tests
 		static IEnumerable<bool> KeyConfigScript(GameRunner game)
 		{
 			foreach (var f in game.ToMainMenu()) yield return f;
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_CONFIG)) yield return f;
-			foreach (var f in game.Until(() => game.Scene<SceneKeyConfig>() != null && !Global.mTransition.IsMove, 200, "the key config")) yield return f;
+			foreach (var f in game.OpenFromMenu<SceneKeyConfig>(GameMenu.MAIN_CONFIG)) yield return f;
 			yield return true;
 			// The clockwise row takes Y (B before); the counterclockwise row (A) then takes Y too,
 			// and the two swap.

@@ -66,8 +66,7 @@ namespace JewelryMaster.Tests
 			Assert.Equal(0, records[3].mScore);
 			Assert.Equal(5, records[3].mLevel);    // the old third entry, moved down
 
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_RECORD)) yield return f;
-			foreach (var f in game.Until(() => game.Scene<SceneRecord>() != null && !Global.mTransition.IsMove, 200, "the records")) yield return f;
+			foreach (var f in game.OpenFromMenu<SceneRecord>(GameMenu.MAIN_RECORD)) yield return f;
 			for (int i = 0; i < 5; i++) yield return true;
 			foreach (var f in game.Press(Buttons.B)) yield return f;
 			foreach (var f in game.Until(() => Global.currentSceneID == SceneID.MAIN_MENU, 200, "the menu")) yield return f;
@@ -91,8 +90,7 @@ namespace JewelryMaster.Tests
 
 			// A game played before the replay leaves other rules behind.
 			Global.mRule = GameRule.FIELD_BROKEN | GameRule.BLOCK_X2 | GameRule.HOLD_OFF;
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_REPLAY)) yield return f;
-			foreach (var f in game.Until(() => game.Scene<SceneReplay>() != null && !Global.mTransition.IsMove, 200, "the replays")) yield return f;
+			foreach (var f in game.OpenFromMenu<SceneReplay>(GameMenu.MAIN_REPLAY)) yield return f;
 			for (int i = 0; i < 5; i++) yield return true;
 			// Y locks the newest replay, and Y again, once the lock is saved, unlocks it.
 			foreach (var f in game.Press(Buttons.Y)) yield return f;
@@ -159,8 +157,7 @@ namespace JewelryMaster.Tests
 				r.mScore = 1000 + i;
 				SaveData.mReplayList[i] = r;
 			}
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_REPLAY)) yield return f;
-			foreach (var f in game.Until(() => game.Scene<SceneReplay>() != null && !Global.mTransition.IsMove, 200, "the replays")) yield return f;
+			foreach (var f in game.OpenFromMenu<SceneReplay>(GameMenu.MAIN_REPLAY)) yield return f;
 			for (int i = 0; i < 5; i++) yield return true;
 			foreach (var f in game.Press(Buttons.DPadDown)) yield return f;
 			Assert.Equal(1, Global.mRecordIdx);

@@ -49,8 +49,7 @@ namespace JewelryMaster.Tests
 			SaveData.mReplayList[3] = replay;
 
 			// A changed key config is saved by the key config scene.
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_CONFIG)) yield return f;
-			foreach (var f in game.Until(() => game.Scene<SceneKeyConfig>() != null && !Global.mTransition.IsMove, 200, "the key config")) yield return f;
+			foreach (var f in game.OpenFromMenu<SceneKeyConfig>(GameMenu.MAIN_CONFIG)) yield return f;
 			yield return true;
 			foreach (var f in game.Press(Buttons.X)) yield return f;
 			foreach (var f in game.ChooseKeyConfigConfirm()) yield return f;
@@ -88,7 +87,6 @@ namespace JewelryMaster.Tests
 			byte[] data = new byte[size];
 			BitConverter.GetBytes(version).CopyTo(data, 0);
 			File.WriteAllBytes(SaveFile, data);
-			Guide.ShownMessages.Clear();
 			foreach (var f in StartAtTitle(game)) yield return f;
 			foreach (var f in game.Until(() => game.ExitRequested, 200, "the exit")) yield return f;
 			Assert.Contains(string.Format(Message.M003_Txt, Global.mGamer.Gamertag), Guide.ShownMessages);
@@ -105,8 +103,7 @@ namespace JewelryMaster.Tests
 			Guide.QueueMessageBoxAnswer(1);    // M001: No, play without saving
 			foreach (var f in game.ToMainMenu()) yield return f;
 			Assert.True(StorageManager.IsNoSave);
-			foreach (var f in game.ChooseMenu(GameMenu.MAIN_CONFIG)) yield return f;
-			foreach (var f in game.Until(() => game.Scene<SceneKeyConfig>() != null && !Global.mTransition.IsMove, 200, "the key config")) yield return f;
+			foreach (var f in game.OpenFromMenu<SceneKeyConfig>(GameMenu.MAIN_CONFIG)) yield return f;
 			yield return true;
 			foreach (var f in game.Press(Buttons.X)) yield return f;
 			foreach (var f in game.ChooseKeyConfigConfirm()) yield return f;
@@ -124,7 +121,6 @@ namespace JewelryMaster.Tests
 		static IEnumerable<bool> DisconnectedScript(GameRunner game)
 		{
 			StorageDevice.HardDrive.IsConnected = false;
-			Guide.ShownMessages.Clear();
 			foreach (var f in StartAtTitle(game)) yield return f;
 			for (int i = 0; i < 10; i++) yield return true;
 			Assert.Contains(Message.M002_Txt, Guide.ShownMessages);
