@@ -136,8 +136,8 @@ namespace JewelryMaster
                     hideLevel = true;
                 }
 
-                //ゲーム中
-                if (Global.mState >= GameState.GAME_INIT && Global.mState <= GameState.GAME_CLEAR_5)
+                //ゲーム中 (a paused tick is not a tick of play: PAUSE lies inside this range)
+                if (Global.mState >= GameState.GAME_INIT && Global.mState <= GameState.GAME_CLEAR_5 && Global.mState != GameState.PAUSE)
                 {
                     //ゲームプレイ中
                     if (Global.mState >= GameState.READY)

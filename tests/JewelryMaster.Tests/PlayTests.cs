@@ -42,7 +42,7 @@ namespace JewelryMaster.Tests
 		}
 
 		[Fact]
-		public void StartPausesAndRetireReturnsToTheMenu()
+		public void StartPausesContinueResumesAndRetireReturnsToTheMenu()
 		{
 			GameRunner.Run(game => PauseScript(game));
 		}
@@ -52,9 +52,17 @@ namespace JewelryMaster.Tests
 			foreach (var f in ToFirstBlock(game)) yield return f;
 			foreach (var f in game.Press(Buttons.Start)) yield return f;
 			Assert.Equal(GameState.PAUSE, Global.mState);
+			int playTime = Global.mGameParam.mPlayTime;
 			for (int i = 0; i < 10; i++) yield return true;
 			Assert.Equal(GameState.PAUSE, Global.mState);
+			Assert.Equal(playTime, Global.mGameParam.mPlayTime);
 
+			// Start on the pause menu picks the entry under the cursor: CONTINUE.
+			foreach (var f in game.Press(Buttons.Start)) yield return f;
+			Assert.Equal(GameState.BLOCK_MOVE, Global.mState);
+
+			foreach (var f in game.Press(Buttons.Start)) yield return f;
+			Assert.Equal(GameState.PAUSE, Global.mState);
 			foreach (var f in game.Press(Buttons.DPadDown)) yield return f;
 			foreach (var f in game.Press(Buttons.A)) yield return f;
 			foreach (var f in game.Until(() => Global.mState == GameState.GAME_OVER_3, 600, "the game over")) yield return f;
