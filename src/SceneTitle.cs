@@ -29,9 +29,9 @@ namespace JewelryMaster
       : base(game)
     {
       Guide.NotificationPosition = NotificationPosition.BottomLeft;
-      this._thread1 = new Thread(new ThreadStart(this.PreLoad1));
-      this._thread2 = new Thread(new ThreadStart(this.PreLoad2));
-      this._thread3 = new Thread(new ThreadStart(this.PreLoad3));
+      this._thread1 = new Thread(new ThreadStart(this.PreLoad1)) { IsBackground = true };
+      this._thread2 = new Thread(new ThreadStart(this.PreLoad2)) { IsBackground = true };
+      this._thread3 = new Thread(new ThreadStart(this.PreLoad3)) { IsBackground = true };
       // A sign-out only resets state when it is the gamer this scene bound. It drops the storage
       // device and gamer and asks for a return to the title, so a later start press goes through
       // sign-in and device selection again.

@@ -1,11 +1,13 @@
 // Stand-in for the Xbox LIVE Guide and gamer services of the console (XNA 3.1's
 // Microsoft.Xna.Framework.GamerServices), with only the members the game calls. A message box is
-// answered at once with its focused button (a test may queue other answers), ShowSignIn signs a
-// local profile in on player one, nobody is signed in to LIVE, and the title stays a trial:
-// neither SimulateTrialMode nor the marketplace unlocks it; only a test's own call does.
+// written to standard output and answered at once with its focused button (a test may queue other
+// answers), ShowSignIn signs a local profile in on player one, nobody is signed in to LIVE, and the
+// title stays a trial: neither SimulateTrialMode nor the marketplace unlocks it; only a test's own
+// call does.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading;
 using Microsoft.Xna.Framework.Storage;
 
@@ -58,6 +60,8 @@ namespace Microsoft.Xna.Framework.GamerServices
 			LastMessageBoxTitle = title;
 			ShownMessages.Add(text);
 			int? answer = sAnswers.Count > 0 ? sAnswers.Dequeue() : focusButton;
+			// The console showed the box to the player; here it goes to standard output.
+			Console.WriteLine("[" + title + "] " + text + " -> " + (answer is int button ? buttons.ElementAt(button) : "(closed)"));
 			return Complete(answer, callback, state);
 		}
 

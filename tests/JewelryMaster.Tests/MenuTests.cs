@@ -75,7 +75,7 @@ namespace JewelryMaster.Tests
 		}
 
 		[Fact]
-		public void UnlockShowsTheMessageAndLeavesTheTrial()
+		public void UnlockShowsTheMessageAndTheTitleStaysATrial()
 		{
 			GameRunner.Run(game => UnlockScript(game));
 		}
