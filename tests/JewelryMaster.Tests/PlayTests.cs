@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -68,6 +69,37 @@ namespace JewelryMaster.Tests
 			foreach (var f in game.Until(() => Global.mState == GameState.GAME_OVER_3, 600, "the game over")) yield return f;
 			foreach (var f in game.Press(Buttons.A)) yield return f;
 			foreach (var f in game.Until(() => Global.currentSceneID == SceneID.MAIN_MENU, 200, "the main menu")) yield return f;
+		}
+
+		[Fact]
+		public void StoryShowsEachEntryWhenTheLevelReachesIt()
+		{
+			GameRunner.Run(game => StoryScript(game));
+		}
+
+		/// <summary>The message the scenario's Draw writes on the balloon.</summary>
+		static object ShownMessage(GameRunner game)
+		{
+			const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+			object scenario = typeof(SceneGame).GetField("scenario", hidden).GetValue(game.Scene<SceneGame>());
+			object message = typeof(ScenarioBase).GetField("mMessage", hidden).GetValue(scenario);
+			return message.GetType().GetField("mNowObj").GetValue(message);
+		}
+
+		static IEnumerable<bool> StoryScript(GameRunner game)
+		{
+			foreach (var f in ToFirstBlock(game)) yield return f;
+			Assert.Equal(MessageList.Scenario.Hard_Main01_Common, ShownMessage(game));
+
+			// The next block is born at level 100, the next entry's level; goodwill is below that
+			// entry's bad border (1900), so its bad line follows.
+			Global.mGameParam.mLevel = 99;
+			GameRunner.Hold(Buttons.DPadDown);
+			foreach (var f in game.Until(() => Global.mGameParam.mLevel == 100, 400, "level 100")) yield return f;
+			GameRunner.Hold();
+			yield return true;
+			Assert.InRange(Global.mGameParam.mGoodWill, 0, 1899);
+			Assert.Equal(MessageList.Scenario.Hard_Main02_Bad, ShownMessage(game));
 		}
 
 		[Fact]
