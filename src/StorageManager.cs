@@ -219,11 +219,11 @@ namespace JewelryMaster
                         // 别スレッドで実行
                         Thread.CurrentThread.SetProcessorAffinity(new int[] { 1 });
                         // The worker sets state itself when done; L_LoadWait has no case, so this
-                        // loop only returns true until then.
+                        // loop only returns true until then. It is set before the start, so the
+                        // worker's result is not overwritten.
+                        state = State.L_LoadWait;
                         Thread th = new Thread(LoadWork);
                         th.Start();
-
-                        state = State.L_LoadWait;
                     }
                     break;
 
@@ -516,10 +516,9 @@ namespace JewelryMaster
                     {
                         // 別スレッドで実行
                         Thread.CurrentThread.SetProcessorAffinity(new int[] { 1 });
+                        state = State.S_SaveWait;
                         Thread th = new Thread(SaveWork);
                         th.Start();
-
-                        state = State.S_SaveWait;
                     }
                     break;
 
