@@ -69,8 +69,8 @@ namespace JewelryMaster
             if (mMove) {
                 mAlpha += mStepAlpha;
                 // Clamps to the target whichever way the fade runs, so float steps never
-                // overshoot.
-                if ((mStepAlpha < 0 && mAlpha <= mTargetAlpha) || (mStepAlpha > 0 && mAlpha >= mTargetAlpha)) {
+                // overshoot. A zero step (already at the target) ends at once.
+                if ((mStepAlpha <= 0 && mAlpha <= mTargetAlpha) || (mStepAlpha > 0 && mAlpha >= mTargetAlpha)) {
                     mAlpha = mTargetAlpha;
                     if (mNextSceneID != SceneID.NONE) {
                         Global.nextSceneID = mNextSceneID;
@@ -102,7 +102,7 @@ namespace JewelryMaster
                 spriteBatch.DrawString(Global.mFont, str, new Vector2(Global.SAFE_AREA.Right - size.X, Global.SAFE_AREA.Top), Color.White);
             }
             spriteBatch.End();
-            base.Update(gameTime);
+            base.Draw(gameTime);
         }
         public void SetFade(float _Alpha, int _Time) {
             SetFade(_Alpha, _Time, SceneID.NONE);
@@ -123,6 +123,8 @@ namespace JewelryMaster
                 if (mNextSceneID != SceneID.NONE) {
                     Global.nextSceneID = mNextSceneID;
                 }
+                // A timed fade still running is ended, so it does not step on from here.
+                mMove = false;
             } else {
                 mNextSceneID = _NextSceneID;
                 mTargetAlpha = _Alpha;

@@ -17,6 +17,16 @@ namespace JewelryMaster.Tests
 			Assert.Equal(SceneID.MAIN_MENU, Global.currentSceneID);
 			// A few frames of the menu itself, drawn with everything it loads.
 			for (int i = 0; i < 30; i++) yield return true;
+
+			// A fade to where the screen already is ends at once, and an instant fade ends one
+			// still running.
+			Global.mTransition.SetFade(0f, 30);
+			yield return true;
+			Assert.False(Global.mTransition.IsMove);
+			Global.mTransition.SetFade(1f, 30);
+			Global.mTransition.SetFade(0f, 0);
+			yield return true;
+			Assert.False(Global.mTransition.IsMove);
 		}
 	}
 }
