@@ -59,6 +59,7 @@ namespace JewelryMaster{
 		public static GameRule mRule = GameRule.FIELD_BROKEN | GameRule.BLOCK_X2 | GameRule.HOLD_OFF;
 		public static GameState mState;
 		public static GameState mPauseState;
+		public static int mPauseStateTime;
 		
 		//--- Tool ---//
 		public static Transition mTransition;

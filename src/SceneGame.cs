@@ -146,9 +146,10 @@ namespace JewelryMaster
                         if (input.GamePause || hideLevel)
                         {
                             // The state being left is stored in mPauseState, and CONTINUE on the
-                            // pause menu restores it exactly.
+                            // pause menu restores it exactly, with its state time.
                             Global.audioManager.PauseBGM(true);
                             Global.mPauseState = Global.mState;
+                            Global.mPauseStateTime = Global.mStateTime;
                             Global.mMenu = GameMenu.MAIN_GAME;
                             Global.mState = GameState.PAUSE;
                             //ポーズ状態に移行するので、それ以上の更新処理をこのフレーム更新しない。
@@ -1489,9 +1490,11 @@ namespace JewelryMaster
                                 case GameMenu.MAIN_GAME:
                                     //ゲーム再開
                                     Global.audioManager.PauseBGM(false);
-                                    // Resumes the exact state that was paused. mGameTime and
-                                    // mStateTime are not reset.
+                                    // Resumes the exact state that was paused. mGameTime is
+                                    // kept and mStateTime goes back to its value at the pause, so
+                                    // a state's timer does not count the paused ticks.
                                     Global.mState = Global.mPauseState;
+                                    Global.mStateTime = Global.mPauseStateTime;
                                     break;
                                 case GameMenu.MAIN_RECORD:
                                     //ゲームオーバー状態へ移行

@@ -118,6 +118,15 @@ namespace JewelryMaster.Tests
 			GameRunner.Hold(Buttons.DPadDown);
 			foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_1, 400, "the clear")) yield return f;
 			GameRunner.Hold();
+			if (clearLevel == 200)
+			{
+				// A pause longer than the fireworks: they go on to the ending after it all the same.
+				foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_2, 400, "the fireworks")) yield return f;
+				foreach (var f in game.Press(Buttons.Start)) yield return f;
+				Assert.Equal(GameState.PAUSE, Global.mState);
+				for (int i = 0; i < 320; i++) yield return true;
+				foreach (var f in game.Press(Buttons.Start)) yield return f;
+			}
 			foreach (var f in game.Until(() => Global.mState == GameState.GAME_CLEAR_4, 1000, "the ending")) yield return f;
 			// The trial goes on with B after a second, the full game with A after five.
 			Microsoft.Xna.Framework.Input.Buttons next = clearLevel == 200 ? Buttons.B : Buttons.A;
