@@ -115,6 +115,8 @@ namespace JewelryMaster
                   this.mState = SceneTitle.State.TITLE_VIEW;
                   break;
               case SceneTitle.State.TITLE_VIEW:
+                  if (this._thread1.IsAlive || this._thread2.IsAlive || this._thread3.IsAlive)
+                      break;
                   bool flag = false;
                   // All four controller slots are polled, and the first one holding Start or A
                   // becomes the active PlayerIndex. A lower index wins if several are pressed on
@@ -227,8 +229,10 @@ namespace JewelryMaster
           // copy.
           Thread.CurrentThread.SetProcessorAffinity(new int[1] { 3 });
           // _loading1.._loading3 are set on worker threads and are only written in the code shown.
-          // Nothing here waits on them before the main menu loads.
+          // The content manager's cache is not thread-safe, so the three preloaders take turns on
+          // it, and TITLE_VIEW waits for their threads to end before the main menu loads.
           this._loading1 = true;
+          Monitor.Enter(this.Game.Content);
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/huki01");
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/huki02");
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/huki03");
@@ -243,6 +247,7 @@ namespace JewelryMaster
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/charaBG/chrabg05");
           for (int index = 0; index < 14; ++index)
               this.Game.Content.Load<Texture2D>(string.Format("Image/CHARACTER/noz_2/c00_{0:d2}", (object)index));
+          Monitor.Exit(this.Game.Content);
           this._loading1 = false;
       }
 
@@ -250,6 +255,7 @@ namespace JewelryMaster
       {
           Thread.CurrentThread.SetProcessorAffinity(new int[1] { 4 });
           this._loading2 = true;
+          Monitor.Enter(this.Game.Content);
           for (int i = 0; i < 4; ++i)
           {
 
@@ -266,6 +272,7 @@ namespace JewelryMaster
               this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l07", (object)(i + 1), (object)_Path));
               this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l08", (object)(i + 1), (object)_Path));
           }
+          Monitor.Exit(this.Game.Content);
           this._loading2 = false;
       }
 
@@ -276,6 +283,7 @@ namespace JewelryMaster
         5
       });
       this._loading3 = true;
+      Monitor.Enter(this.Game.Content);
       this.Game.Content.Load<Texture2D>("Image/GAME_PARTS/blank");
       this.Game.Content.Load<Texture2D>("Image/MENU/button_graph");
       this.Game.Content.Load<Texture2D>("Image/GAME_PARTS/pause_window");
@@ -293,6 +301,7 @@ namespace JewelryMaster
       Game.Content.Load<Texture2D>("Image/CHARACTER/plate_naoko");
       Game.Content.Load<Texture2D>("Image/CHARACTER/plate_kaori");
       Game.Content.Load<Texture2D>("Image/CHARACTER/plate_nozomi");
+      Monitor.Exit(this.Game.Content);
       this._loading3 = false;
     }
       public override void Draw(GameTime gameTime)
