@@ -293,7 +293,7 @@ namespace JewelryMaster
                                 // Marks a write in progress so callers polling IsSaving can wait;
                                 // Finish in LoadUpdate clears it.
                                 mSaving = true;
-                                FileStream fs = File.Open(fn, FileMode.Create);
+                                using FileStream fs = File.Open(fn, FileMode.Create);
                                 BinaryWriter bw = new BinaryWriter(fs);
 
                                 SaveData.Save(bw);
@@ -311,7 +311,7 @@ namespace JewelryMaster
                                 throw new Exception();
                             }
 
-                            FileStream fs = File.Open(fn, FileMode.Open);
+                            using FileStream fs = File.Open(fn, FileMode.Open);
                             BinaryReader br = new BinaryReader(fs);
 
                             if (!SaveData.Load(br))
@@ -575,7 +575,7 @@ namespace JewelryMaster
                         // data.
                         File.Delete(fn);
 
-                        FileStream fs = File.Open(fn, FileMode.Create);
+                        using FileStream fs = File.Open(fn, FileMode.Create);
                         BinaryWriter bw = new BinaryWriter(fs);
 
                         SaveData.Save(bw);
@@ -612,6 +612,11 @@ namespace JewelryMaster
                 mSaving = false;
 
                 state = State.Finish;
+            }
+            else
+            {
+                // The device went away after SaveBegin's check.
+                state = State.S_ShowMsgBox_StorageNotFound;
             }
         }
     }
