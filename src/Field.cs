@@ -534,8 +534,8 @@ namespace JewelryMaster
 		public void Draw( SpriteBatch spriteBatch )
 		{
 			int brightness = 80;
-			// Anti-aliasing is turned off while the board is drawn and turned back on at the end.
-			// The early return for pause skips the line that turns it back on.
+			// Anti-aliasing is turned off while the board is drawn and turned back on at the end,
+			// and at the early return for pause.
 			GraphicsDevice.RenderState.MultiSampleAntiAlias = false;
 
 			// The board is sampled with point filtering and wrapped addressing.
@@ -565,6 +565,7 @@ namespace JewelryMaster
 			//ポーズ中ならここまで
 			if( Global.mState == GameState.PAUSE ) {
 				spriteBatch.End();
+				GraphicsDevice.RenderState.MultiSampleAntiAlias = true;
 				return;
 			}
 

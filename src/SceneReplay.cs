@@ -98,6 +98,8 @@ namespace JewelryMaster
             mLockIconScale = 1.0f;
             mLockIconFlash = false;
             mDataDelete = false;
+            // As with no direction held, so a direction held from the fade-in moves at once.
+            mRepeatWait = 1;
         }
 
         public override void Initialize()
