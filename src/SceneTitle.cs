@@ -10,40 +10,40 @@ namespace JewelryMaster
 {
   public class SceneTitle : DrawableGameComponent
   {
-    private string _Path = "BGresize";
+    private string mBgDir = "BGresize";
     private Input input;
     private SpriteBatch spriteBatch;
     private Texture2D mLogoTex;
     private Texture2D mTitleTex;
     private int mTime;
     private GamerProfile profile;
-    private SceneTitle.State mState;
-    private Thread _thread1;
-    private Thread _thread2;
-    private Thread _thread3;
-    private bool _loading1;
-    private bool _loading2;
-    private bool _loading3;
+    private State mState;
+    private Thread mStoryThread;
+    private Thread mBgThread;
+    private Thread mGamePartsThread;
+    private bool mStoryLoading;
+    private bool mBgLoading;
+    private bool mGamePartsLoading;
 
     public SceneTitle(Game game)
       : base(game)
     {
       Guide.NotificationPosition = NotificationPosition.BottomLeft;
-      this._thread1 = new Thread(new ThreadStart(this.PreLoad1)) { IsBackground = true };
-      this._thread2 = new Thread(new ThreadStart(this.PreLoad2)) { IsBackground = true };
-      this._thread3 = new Thread(new ThreadStart(this.PreLoad3)) { IsBackground = true };
+      this.mStoryThread = new Thread(new ThreadStart(this.PreLoadStory)) { IsBackground = true };
+      this.mBgThread = new Thread(new ThreadStart(this.PreLoadBg)) { IsBackground = true };
+      this.mGamePartsThread = new Thread(new ThreadStart(this.PreLoadGameParts)) { IsBackground = true };
       // A sign-out only resets state when it is the gamer this scene bound. It drops the storage
       // device and gamer and asks for a return to the title, so a later start press goes through
       // sign-in and device selection again.
-      SignedInGamer.SignedOut += (EventHandler<SignedOutEventArgs>) ((sender, e) =>
+      SignedInGamer.SignedOut += (sender, e) =>
         {
           if (Global.mGamer != e.Gamer)
             return;
           Global.audioManager.StopBGM();
-          StorageManager.mStorageDevice = (StorageDevice) null;
-          Global.mGamer = (SignedInGamer) null;
+          StorageManager.mStorageDevice = null;
+          Global.mGamer = null;
           Global.nextSceneID = SceneID.TITLE;
-        });
+        };
     }
 
     public override void Initialize()
@@ -61,12 +61,12 @@ namespace JewelryMaster
       // over 60 frames, so the logo appears from black.
       Global.mTransition.SetFade(1f, 0);
       Global.mTransition.SetFade(0.0f, 60);
-      this.mState = SceneTitle.State.LOGO_FADE_IN;
+      this.mState = State.LOGO_FADE_IN;
       // The three preload threads are started here, not in the constructor. Each Thread object can
       // be started only once, so running LoadContent a second time on this instance would throw.
-      this._thread1.Start();
-      this._thread2.Start();
-      this._thread3.Start();
+      this.mStoryThread.Start();
+      this.mBgThread.Start();
+      this.mGamePartsThread.Start();
       this.mTime = 0;
     }
 
@@ -81,43 +81,43 @@ namespace JewelryMaster
           ++this.mTime;
           switch (this.mState)
           {
-              case SceneTitle.State.LOGO_FADE_IN:
+              case State.LOGO_FADE_IN:
                   if (Global.mTransition.IsMove)
                       break;
                   this.mTime = 0;
-                  this.mState = SceneTitle.State.LOGO_VIEW;
+                  this.mState = State.LOGO_VIEW;
                   // LOGO_VIEW is overwritten at once, so the scene goes to PRE_LOAD for one frame
                   // and reaches LOGO_VIEW on the next. mTime was reset here and keeps counting
                   // through that frame.
-                  this.mState = SceneTitle.State.PRE_LOAD;
+                  this.mState = State.PRE_LOAD;
                   break;
-              case SceneTitle.State.PRE_LOAD:
-                  this.mState = SceneTitle.State.LOGO_VIEW;
+              case State.PRE_LOAD:
+                  this.mState = State.LOGO_VIEW;
                   break;
-              case SceneTitle.State.LOGO_VIEW:
+              case State.LOGO_VIEW:
                   // At one Update per frame, the logo stays about 180 frames, roughly 3 seconds at
                   // 60 fps, before the 60-frame fade-out starts.
                   if (this.mTime <= 180)
                       break;
                   Global.mTransition.SetFade(1f, 60);
-                  this.mState = SceneTitle.State.LOGO_FADE_OUT;
+                  this.mState = State.LOGO_FADE_OUT;
                   break;
-              case SceneTitle.State.LOGO_FADE_OUT:
+              case State.LOGO_FADE_OUT:
                   if (Global.mTransition.IsMove)
                       break;
                   Global.mTransition.SetFade(0.0f, 60);
-                  this.mState = SceneTitle.State.TITLE_FADE_IN;
+                  this.mState = State.TITLE_FADE_IN;
                   break;
-              case SceneTitle.State.TITLE_FADE_IN:
+              case State.TITLE_FADE_IN:
                   if (Global.mTransition.IsMove)
                       break;
                   this.mTime = 0;
-                  this.mState = SceneTitle.State.TITLE_VIEW;
+                  this.mState = State.TITLE_VIEW;
                   break;
-              case SceneTitle.State.TITLE_VIEW:
-                  if (this._thread1.IsAlive || this._thread2.IsAlive || this._thread3.IsAlive)
+              case State.TITLE_VIEW:
+                  if (this.mStoryThread.IsAlive || this.mBgThread.IsAlive || this.mGamePartsThread.IsAlive)
                       break;
-                  bool flag = false;
+                  bool pressed = false;
                   // All four controller slots are polled, and the first one holding Start or A
                   // becomes the active PlayerIndex. A lower index wins if several are pressed on
                   // the same frame.
@@ -127,14 +127,14 @@ namespace JewelryMaster
                       if (state.IsButtonDown(Buttons.Start) || state.IsButtonDown(Buttons.A))
                       {
                           this.input.PlayerIndex = (PlayerIndex) index;
-                          flag = true;
+                          pressed = true;
                           break;
                       }
                   }
-                  if (flag)
+                  if (pressed)
                   {
-                      this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
-                      bool flag1 = true;
+                      this.mState = State.SELECT_STORAGE_BEGIN;
+                      bool signInNeeded = true;
                       // If a gamer is already signed in on the pad that pressed, sign-in is
                       // skipped. Otherwise the sign-in Guide is shown for that player.
                       foreach (SignedInGamer signedInGamer in Gamer.SignedInGamers)
@@ -142,64 +142,62 @@ namespace JewelryMaster
                           if (signedInGamer.PlayerIndex == this.input.PlayerIndex)
                           {
                               Global.mGamer = signedInGamer;
-                              this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
-                              flag1 = false;
+                              this.mState = State.SELECT_STORAGE_BEGIN;
+                              signInNeeded = false;
                               break;
                           }
                       }
-                      if (flag1)
-                          this.mState = SceneTitle.State.SELECT_GAMERTAG_BEGIN;
+                      if (signInNeeded)
+                          this.mState = State.SELECT_GAMERTAG_BEGIN;
                       else
-                          this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
+                          this.mState = State.SELECT_STORAGE_BEGIN;
                   }
-                  else
-                      break;
                   break;
-              case SceneTitle.State.SELECT_GAMERTAG_BEGIN:
+              case State.SELECT_GAMERTAG_BEGIN:
                   // Guide.ShowSignIn may only be called while the Guide is closed, so this waits a
                   // frame at a time until it is.
                   if (Guide.IsVisible)
                       break;
                   Guide.ShowSignIn(1, false);
-                  this.mState = SceneTitle.State.SELECT_GAMERTAG_WAIT;
+                  this.mState = State.SELECT_GAMERTAG_WAIT;
                   break;
-              case SceneTitle.State.SELECT_GAMERTAG_WAIT:
+              case State.SELECT_GAMERTAG_WAIT:
                   // The result is only read once the Guide has closed. If the pressing pad still
                   // has no signed-in gamer, the scene goes back to TITLE_VIEW to wait for another
                   // press.
                   if (Guide.IsVisible)
                       break;
-                  bool flag2 = false;
+                  bool signedIn = false;
                   foreach (SignedInGamer signedInGamer in Gamer.SignedInGamers)
                   {
                       if (signedInGamer.PlayerIndex == this.input.PlayerIndex)
                       {
                           Global.mGamer = signedInGamer;
-                          flag2 = true;
+                          signedIn = true;
                           break;
                       }
                   }
-                  if (flag2)
-                      this.mState = SceneTitle.State.SELECT_STORAGE_BEGIN;
+                  if (signedIn)
+                      this.mState = State.SELECT_STORAGE_BEGIN;
                   else
-                      this.mState = SceneTitle.State.TITLE_VIEW;
+                      this.mState = State.TITLE_VIEW;
                   break;
-              case SceneTitle.State.SELECT_STORAGE_BEGIN:
+              case State.SELECT_STORAGE_BEGIN:
                   // In trial mode, storage selection is skipped and the scene goes straight to the
                   // main menu without a storage device.
                   if (Guide.IsTrialMode)
                   {
                     Global.audioManager.PlaySE("se_start");
                     Global.mTransition.SetFade(1f, 30, SceneID.MAIN_MENU);
-                      this.mState = SceneTitle.State.TITLE_FADE_OUT;
+                      this.mState = State.TITLE_FADE_OUT;
                   }
                   else
                   {
                       StorageManager.LoadBegin();
-                      this.mState = SceneTitle.State.SELECT_STORAGE_WAIT;
+                      this.mState = State.SELECT_STORAGE_WAIT;
                   }
                   break;
-              case SceneTitle.State.SELECT_STORAGE_WAIT:
+              case State.SELECT_STORAGE_WAIT:
                   // LoadUpdate returns true while the device selection is still running, so this
                   // state keeps polling it each frame.
                   if (StorageManager.LoadUpdate(this.input))
@@ -208,30 +206,30 @@ namespace JewelryMaster
                   // title. Continuing without a device is allowed only when IsNoSave is true.
                   if (StorageManager.mStorageDevice == null && !StorageManager.IsNoSave)
                   {
-                      this.mState = SceneTitle.State.TITLE_VIEW;
+                      this.mState = State.TITLE_VIEW;
                   }
                   else
                   {
                     Global.audioManager.PlaySE("se_start");
                     Global.mTransition.SetFade(1f, 30, SceneID.MAIN_MENU);
-                      this.mState = SceneTitle.State.TITLE_FADE_OUT;
+                      this.mState = State.TITLE_FADE_OUT;
                   }
                   break;
           }
           base.Update(gameTime);
       }
 
-      private void PreLoad1()
+      private void PreLoadStory()
       {
           // Each preload thread is pinned to a different hardware thread (3, 4 and 5) so the three
           // loaders and the game thread do not share one. The results are not kept; the point is
           // that Game.Content caches each asset, so later loads of the same name return the cached
           // copy.
-          Thread.CurrentThread.SetProcessorAffinity(new int[1] { 3 });
-          // _loading1.._loading3 are set on worker threads and are only written in the code shown.
+          Thread.CurrentThread.SetProcessorAffinity(new int[] { 3 });
+          // mStoryLoading, mBgLoading and mGamePartsLoading are set on worker threads and are only written in the code shown.
           // The content manager's cache is not thread-safe, so the three preloaders take turns on
           // it, and TITLE_VIEW waits for their threads to end before the main menu loads.
-          this._loading1 = true;
+          this.mStoryLoading = true;
           Monitor.Enter(this.Game.Content);
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/huki01");
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/huki02");
@@ -246,43 +244,40 @@ namespace JewelryMaster
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/charaBG/chrabg04");
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/charaBG/chrabg05");
           for (int index = 0; index < 14; ++index)
-              this.Game.Content.Load<Texture2D>(string.Format("Image/CHARACTER/noz_2/c00_{0:d2}", (object)index));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/CHARACTER/noz_2/c00_{0:d2}", index));
           Monitor.Exit(this.Game.Content);
-          this._loading1 = false;
+          this.mStoryLoading = false;
       }
 
-      private void PreLoad2()
+      private void PreLoadBg()
       {
-          Thread.CurrentThread.SetProcessorAffinity(new int[1] { 4 });
-          this._loading2 = true;
+          Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+          this.mBgLoading = true;
           Monitor.Enter(this.Game.Content);
           for (int i = 0; i < 4; ++i)
           {
 
-              // {0:d2} pads the one-based index to two digits and {1} is _Path. For i = 0 the
+              // {0:d2} pads the one-based index to two digits and {1} is mBgDir. For i = 0 the
               // first name is "Image/BGresize/hard01/har01_l00", and the loop covers
               // hard01..hard04 with layers l00..l08, 36 textures in all.
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l00", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l01", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l02", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l03", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l04", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l05", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l06", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l07", (object)(i + 1), (object)_Path));
-              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l08", (object)(i + 1), (object)_Path));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l00", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l01", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l02", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l03", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l04", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l05", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l06", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l07", i + 1, mBgDir));
+              this.Game.Content.Load<Texture2D>(string.Format("Image/{1}/hard{0:d2}/har{0:d2}_l08", i + 1, mBgDir));
           }
           Monitor.Exit(this.Game.Content);
-          this._loading2 = false;
+          this.mBgLoading = false;
       }
 
-    private void PreLoad3()
+    private void PreLoadGameParts()
     {
-      Thread.CurrentThread.SetProcessorAffinity(new int[1]
-      {
-        5
-      });
-      this._loading3 = true;
+      Thread.CurrentThread.SetProcessorAffinity(new int[] { 5 });
+      this.mGamePartsLoading = true;
       Monitor.Enter(this.Game.Content);
       this.Game.Content.Load<Texture2D>("Image/GAME_PARTS/blank");
       this.Game.Content.Load<Texture2D>("Image/MENU/button_graph");
@@ -296,47 +291,40 @@ namespace JewelryMaster
       for (int index = 0; index < 8; ++index)
       {
           // index + 1 makes the names one-based: jeweltop_01 through jeweltop_08.
-          this.Game.Content.Load<Texture2D>(string.Format("Image/GAME_PARTS/jeweltop_{0:d2}", (object)(index+1)));
+          this.Game.Content.Load<Texture2D>(string.Format("Image/GAME_PARTS/jeweltop_{0:d2}", index + 1));
       }
       Game.Content.Load<Texture2D>("Image/CHARACTER/plate_naoko");
       Game.Content.Load<Texture2D>("Image/CHARACTER/plate_kaori");
       Game.Content.Load<Texture2D>("Image/CHARACTER/plate_nozomi");
       Monitor.Exit(this.Game.Content);
-      this._loading3 = false;
+      this.mGamePartsLoading = false;
     }
       public override void Draw(GameTime gameTime)
       {
       this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Global.mDispMatrix);
       switch (this.mState)
       {
-        case SceneTitle.State.LOGO_FADE_IN:
-        case SceneTitle.State.LOGO_VIEW:
-        case SceneTitle.State.LOGO_FADE_OUT:
-          this.spriteBatch.Draw(this.mLogoTex, new Vector2(0.0f, 0.0f), Color.White);
+        case State.LOGO_FADE_IN:
+        case State.LOGO_VIEW:
+        case State.LOGO_FADE_OUT:
+          this.spriteBatch.Draw(this.mLogoTex, Vector2.Zero, Color.White);
           break;
-        case SceneTitle.State.PRE_LOAD:
-          this.spriteBatch.Draw(this.mLogoTex, new Vector2(0.0f, 0.0f), Color.White);
+        case State.PRE_LOAD:
+          this.spriteBatch.Draw(this.mLogoTex, Vector2.Zero, Color.White);
           break;
         default:
-          this.spriteBatch.Draw(this.mTitleTex, new Vector2(0.0f, 0.0f), Color.White);
+          this.spriteBatch.Draw(this.mTitleTex, Vector2.Zero, Color.White);
           // The prompt blinks on a 120-frame cycle: it is visible for frames 0–89 and hidden for
           // 90–119 of each cycle.
           if (this.mTime % 120 < 90)
           {
-            string text = "PRESS START BUTTON";
-            SpriteFont font = Global.mFont;
-            string str = text;
-            Vector2 vector2 = font.MeasureString(str);
+            string str = "PRESS START BUTTON";
             // The black copy is drawn first, offset by 4 px, so the white text on top gets a drop
             // shadow. Immediate sort mode keeps this draw order.
             this.spriteBatch.DrawString(Global.mFont, str, new Vector2(360f + 4f, 778f + 4f), Color.Black);
             this.spriteBatch.DrawString(Global.mFont, str, new Vector2(360f, 778f), Color.White);
-            break;
           }
-          else
-          {
-            break;
-          }
+          break;
       }
       this.spriteBatch.End();
         base.Draw(gameTime);
