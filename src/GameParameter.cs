@@ -139,7 +139,7 @@ namespace JewelryMaster
             // Block.Make spawn no stones at all.
             if (mPlayTime < 68400) return;
 
-            mSpeedTable.Panish();
+            mSpeedTable.Punish();
 
             mPunished = true;
         }

@@ -149,7 +149,7 @@ namespace JewelryMaster
 		/// <summary>
 		/// 過酷ﾓｰﾄﾞ用
 		/// </summary>
-		public void Panish()
+		public void Punish()
 		{
 			// Appends a row at level 999 and jumps straight to it, so Move cannot pass it; Init
 			// clears it again.

@@ -24,8 +24,8 @@ namespace JewelryMaster
         /// リターボックス用情報 
         /// 画面比率の都合上、縦の幅が足りない場合は上下にバーが出るような処理が入るように
         /// </summary>
-        bool mReterBox;
-        Rectangle mReterBoxTop, mReterBoxBottom;
+        bool mLetterBox;
+        Rectangle mLetterBoxTop, mLetterBoxBottom;
         
         public Transition(Game game) : base(game) {
             // The high DrawOrder keeps the fade and the bars above scene drawing.
@@ -34,7 +34,7 @@ namespace JewelryMaster
             mAlpha          = 0;
             mColor          = new Color(0, 0, 0, 0);
             mNextSceneID    = SceneID.NONE;
-            mReterBox       = false;
+            mLetterBox      = false;
 
             //縦の幅が足りない場合はﾘﾀｰﾎﾞｯｸｽを使用
             float W, H;
@@ -49,11 +49,11 @@ namespace JewelryMaster
             Vector2 size = new Vector2((1920*rate - W)/ -2, (1080 * rate - H)/ -2);
             
             if (size.Y > 1) {
-                mReterBox = true;
+                mLetterBox = true;
                 // The bars sit just outside the 0 to 1080 area in game coordinates, 640 units
                 // tall, so only the gap shown through the display matrix shows black.
-                mReterBoxTop = new Rectangle(0, -640, 1920, 640);
-                mReterBoxBottom = new Rectangle(0, 1080, 1920, 640);
+                mLetterBoxTop = new Rectangle(0, -640, 1920, 640);
+                mLetterBoxBottom = new Rectangle(0, 1080, 1920, 640);
             }
         }
         public override void Initialize() {
@@ -87,9 +87,9 @@ namespace JewelryMaster
             // Drawn every frame even when the alpha is 0, so the colour alone decides whether the
             // screen is covered.
             spriteBatch.Draw(mBgTex, new Rectangle(0, 0, 1920, 1080), mColor);
-            if (mReterBox) {
-                spriteBatch.Draw(mBgTex, mReterBoxTop, Color.Black);
-                spriteBatch.Draw(mBgTex, mReterBoxBottom, Color.Black);
+            if (mLetterBox) {
+                spriteBatch.Draw(mBgTex, mLetterBoxTop, Color.Black);
+                spriteBatch.Draw(mBgTex, mLetterBoxBottom, Color.Black);
             }
             if (StorageManager.IsLoading) {
                 string str = "Now Loading...";

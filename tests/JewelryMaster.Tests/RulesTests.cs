@@ -176,7 +176,7 @@ namespace JewelryMaster.Tests
 				speed.Move(5000);
 				Assert.Equal(1, speed.GetParam().mFall);
 				Assert.Equal(1, speed.GetParam().mGravity);
-				speed.Panish();
+				speed.Punish();
 				Assert.Equal(20, speed.GetParam().mGravity);
 
 				param.Init();
