@@ -109,7 +109,7 @@ namespace JewelryMaster
 		/// <param name="_Pos">Position</param>
 		public void DrawString(string _Str, Vector2 _Pos)
 		{
-			this.DrawString(_Str, _Pos, Color.White, new Vector2(1, 1));
+			this.DrawString(_Str, _Pos, Color.White, Vector2.One);
 		}
 
 		/// <summary>
@@ -120,7 +120,7 @@ namespace JewelryMaster
 		/// <param name="_Pos">Position</param>
 		public void DrawString(string _Str, Vector2 _Pos, Color _Color)
 		{
-			this.DrawString(_Str, _Pos, _Color, new Vector2(1, 1));
+			this.DrawString(_Str, _Pos, _Color, Vector2.One);
 		}
 
 
@@ -132,17 +132,17 @@ namespace JewelryMaster
 		/// <param name="_DefPos">Position</param>
 		public void DrawString(string _Str, Vector2 _DefPos, Color _Color, Vector2 _Scale)
 		{
-			char[] mStr = _Str.ToCharArray();
+			char[] chars = _Str.ToCharArray();
 			int now;
 			int page;
 			Vector2 pos = _DefPos;
-			for(int i=0; i<mStr.Length; i++)
+			for(int i=0; i<chars.Length; i++)
 			{
 				// The lookup runs before the newline check, so every char value, '\r' and '\n'
 				// included, must be inside the table.
-				now = UnicodeToSjis[mStr[i]];
+				now = UnicodeToSjis[chars[i]];
 				//改行
-				switch(mStr[i])
+				switch(chars[i])
 				{
 					case '\r':continue;
 					case '\n':
