@@ -101,8 +101,7 @@ namespace JewelryMaster
 		{
              //ゲーム内の設定初期化
               //Game Settings
-            Global.mDispMatrix = new Matrix();
-            Global.mDispMatrix = Matrix.CreateScale(1, 1, 1);
+            Global.mDispMatrix = Matrix.Identity;
 
             int width, height;
             width = graphics.GraphicsDevice.DisplayMode.Width;

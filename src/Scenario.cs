@@ -425,9 +425,9 @@ namespace JewelryMaster
 			public float mFadeOutDelay;
 			public float mFadeOutSpeed;
 
-			public ObjParam(bool _B)
+			public ObjParam(bool _Fade)
 			{
-				mFade = _B;
+				mFade = _Fade;
 				mState 	= ObjState.VIEW;
 				mTime 	= 0;
 				mNowObj	= null;

@@ -8,7 +8,7 @@ using JewelryMaster.MessageList;
 namespace JewelryMaster
 {
     /// <summary>
-    /// This is a game component that implements mesen.
+    /// This is a game component that implements IUpdateable.
     /// </summary>
     public class SceneGame : Microsoft.Xna.Framework.DrawableGameComponent
     {
@@ -128,12 +128,12 @@ namespace JewelryMaster
             while (speed > 0)
             {
                 //ガイドUI出現中か、コントローラーとの接続が切れたかどうか？
-                bool hideLevel = false;
+                bool forcePause = false;
                 // The Guide overlay or a disconnected pad forces the same pause as the pause
                 // button. This stops play going on unseen.
                 if (Guide.IsVisible || !input.CurrentGamePadStates.IsConnected)
                 {
-                    hideLevel = true;
+                    forcePause = true;
                 }
 
                 //ゲーム中 (a paused tick is not a tick of play: PAUSE lies inside this range)
@@ -143,7 +143,7 @@ namespace JewelryMaster
                     if (Global.mState >= GameState.READY)
                     {
                         //ポーズ要求
-                        if (input.GamePause || hideLevel)
+                        if (input.GamePause || forcePause)
                         {
                             // The state being left is stored in mPauseState, and CONTINUE on the
                             // pause menu restores it exactly, with its state time.
@@ -879,7 +879,6 @@ namespace JewelryMaster
                                                     int size = 0;
                                                     int num = 0;
                                                     bool check = true;
-                                                    size = 0;
                                                     // size is the run length to the right of (y, x). The
                                                     // scan stops at the first cell that differs, so the
                                                     // row must end in a non-matching cell inside the
@@ -1790,7 +1789,7 @@ namespace JewelryMaster
                 int minute = Global.mGameParam.mPlayTime / 3600;
                 int second = Global.mGameParam.mPlayTime % 3600 / 60;
                 int tenth = Global.mGameParam.mPlayTime % 60 * 100 / 60;
-                str = string.Format(string.Format("{0:00}:{1:00}:{2:00}", minute, second, tenth));
+                str = string.Format("{0:00}:{1:00}:{2:00}", minute, second, tenth);
                 textBuf = Global.mFont.MeasureString(str);
                 spriteBatch.DrawString(Global.mFont, str, Global.DRAW_PARAM_POS + new Vector2(370 - textBuf.X, 608), Color.White);
 
@@ -1817,11 +1816,11 @@ namespace JewelryMaster
                 }
 
                 //好感度
-                if (((int)Debug.mDebugOutput & 1) > 0)
+                if ((Debug.mDebugOutput & Debug.DebugOutput.Global) > 0)
                 {
-                    if (((int)Debug.mDebugOutput & 4) > 0)
+                    if ((Debug.mDebugOutput & Debug.DebugOutput.GoodWill) > 0)
                     {
-                        str = string.Format(string.Format("{0}", Global.mGameParam.mGoodWill));
+                        str = string.Format("{0}", Global.mGameParam.mGoodWill);
                         textBuf = Global.mFont.MeasureString(str);
                         spriteBatch.DrawString(Global.mFont, str, Global.DRAW_PARAM_POS + new Vector2(370 - textBuf.X, 784), Color.White);
                     }
@@ -1831,7 +1830,7 @@ namespace JewelryMaster
             }
 
             //draw debug line
-            if (((int)Debug.mDebugOutput & 1) > 0)
+            if ((Debug.mDebugOutput & Debug.DebugOutput.Global) > 0)
             {
                 Global.mDebugMsg.Draw(spriteBatch);
             }

@@ -82,7 +82,7 @@ namespace JewelryMaster
 
 			//プレイヤースコアに加算
 			Global.mGameParam.mScore += sum;
-            if(((int)Debug.mDebugOutput & (int)Debug.DebugOutput.Score) > 0)
+            if((Debug.mDebugOutput & Debug.DebugOutput.Score) > 0)
             {
 					  Global.mDebugMsg.AddMsg(string.Format("宝石消去:{0}{1}個({2})", _Color, _Count, _RectSize));
 					  Global.mDebugMsg.AddMsg(string.Format("{0}×{1}×({2}＋{3})×{4}＝{5}", color, _Count, rect / 10.0f, count / 10.0f, lv / 10.0f, sum));
@@ -94,7 +94,7 @@ namespace JewelryMaster
 			int sum = _Count * 100;
 
 			Global.mGameParam.mScore += sum;
-         if(((int)Debug.mDebugOutput & (int)Debug.DebugOutput.Score) > 0)
+         if((Debug.mDebugOutput & Debug.DebugOutput.Score) > 0)
 				Global.mDebugMsg.AddMsg(string.Format("ストーン{0}ライン:{1}", _Count, sum));
 		}
 
@@ -110,7 +110,7 @@ namespace JewelryMaster
 				sum = ChainBonus[ChainBonus.Length - 1];
 
 			Global.mGameParam.mScore += sum;
-			if(((int)Debug.mDebugOutput & (int)Debug.DebugOutput.Score) > 0 && sum > 0)
+			if((Debug.mDebugOutput & Debug.DebugOutput.Score) > 0 && sum > 0)
 				Global.mDebugMsg.AddMsg(string.Format("{0}連鎖:{1}", _Chain, sum));
 		}
 	}
