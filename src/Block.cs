@@ -123,19 +123,19 @@ namespace JewelryMaster
                 mParts[3].mUnion = PartsUnion.NONE;
                 for (i = 0; i < 3; i++)
                 {
-                    bool akamusu;
+                    bool link;
 
                     // A link is possible only when the centre part 3 and the outer part are both
                     // stones. Parts 0 and 2 link with a 75% chance and part 1 with a 50% chance.
                     if (mParts[3].mType == PartsType.STONE && mParts[i].mType == mParts[3].mType)
                     {
-                        akamusu = Global.mRand.Next(100) < per[i];
+                        link = Global.mRand.Next(100) < per[i];
                     }
                     else
                     {
-                        akamusu = false;
+                        link = false;
                     }
-                    if (akamusu)
+                    if (link)
                     {
                         switch (i)
                         {

@@ -370,7 +370,7 @@ namespace JewelryMaster
 
 			// 1 : ①回転操作
 			int index = 0;
-			string lineSting = "";
+			string lineString = "";
 			// Converts the binding to a cell in the button sheet: face buttons use cells 0 to 3,
 			// and shoulders and triggers use cells 7 to 10 plus a text label, since their icons
 			// alone are ambiguous.
@@ -388,27 +388,27 @@ namespace JewelryMaster
 					index = 3;
 					break;
 				case Buttons.LeftShoulder:
-					lineSting = "(LB)";
+					lineString = "(LB)";
 					index = 7;
 					break;
 				case Buttons.RightShoulder:
-					lineSting = "(RB)";
+					lineString = "(RB)";
 					index = 8;
 					break;
 				case Buttons.LeftTrigger:
-					lineSting = "(LT)";
+					lineString = "(LT)";
 					index = 9;
 					break;
 				case Buttons.RightTrigger:
-					lineSting = "(RT)";
+					lineString = "(RT)";
 					index = 10;
 					break;
 			}
 			spriteBatch.Draw( mButtonTex, new Vector2( 1520f, 334f ), new Rectangle( Global.DRAW_BUTTON_SIZE * index, 0, Global.DRAW_BUTTON_SIZE, Global.DRAW_BUTTON_SIZE ), Color.White );
-			spriteBatch.DrawString( Global.mFont, lineSting, new Vector2( 1620f, 338f ), Color.White );
+			spriteBatch.DrawString( Global.mFont, lineString, new Vector2( 1620f, 338f ), Color.White );
 
 			// 2 : ②回転操作
-			lineSting = "";
+			lineString = "";
 			switch(mKeyConfig.mLeftRot) {
 				case Buttons.A:
 					index = 0;
@@ -423,24 +423,24 @@ namespace JewelryMaster
 					index = 3;
 					break;
 				case Buttons.LeftShoulder:
-					lineSting = "(LB)";
+					lineString = "(LB)";
 					index = 7;
 					break;
 				case Buttons.RightShoulder:
-					lineSting = "(RB)";
+					lineString = "(RB)";
 					index = 8;
 					break;
 				case Buttons.LeftTrigger:
-					lineSting = "(LT)";
+					lineString = "(LT)";
 					index = 9;
 					break;
 				case Buttons.RightTrigger:
-					lineSting = "(RT)";
+					lineString = "(RT)";
 					index = 10;
 					break;
 			}
 			spriteBatch.Draw( mButtonTex, new Vector2( 1520f, 462f ), new Rectangle( Global.DRAW_BUTTON_SIZE * index, 0, Global.DRAW_BUTTON_SIZE, Global.DRAW_BUTTON_SIZE ), Color.White );
-			spriteBatch.DrawString( Global.mFont, lineSting, new Vector2( 1620f, 466f ), Color.White );
+			spriteBatch.DrawString( Global.mFont, lineString, new Vector2( 1620f, 466f ), Color.White );
 			
 			// 3 : ブロック操作
 			switch(mKeyConfig.mMove) {

@@ -18,7 +18,7 @@ namespace JewelryMaster
         private Texture2D mNormalPlateTex;
         private Texture2D mSelectPlateTex;
         private Texture2D mLockIconTex;
-        private Texture2D mCursolTex;
+        private Texture2D mCursorTex;
         private Texture2D mButtonTex;
         private List<Texture2D> mCharaTex;
         private Texture2D mShadowTex;
@@ -116,7 +116,7 @@ namespace JewelryMaster
             mIndexPlateTex  = Game.Content.Load<Texture2D>("Image/MENU/index_plate");
             mNormalPlateTex = Game.Content.Load<Texture2D>("Image/MENU/replay_point");
             mSelectPlateTex = Game.Content.Load<Texture2D>("Image/MENU/replay_point_select");
-            mCursolTex      = Game.Content.Load<Texture2D>("Image/MENU/UD_arrow");
+            mCursorTex      = Game.Content.Load<Texture2D>("Image/MENU/UD_arrow");
             mLockIconTex    = Game.Content.Load<Texture2D>("Image/MENU/lock_icon");
             mButtonTex      = Game.Content.Load<Texture2D>("Image/MENU/button_graph");
             mShadowTex      = Game.Content.Load<Texture2D>("Image/GAME_PARTS/blank");
@@ -165,7 +165,7 @@ namespace JewelryMaster
                 break;
             case State.SELECT:
             {
-                bool doSeCursol = false;
+                bool doSeCursor = false;
                 if (input.IsNewButtonPress(Buttons.A) || input.MenuEnter)
                 {
                     if (!mReplay.mEnable)
@@ -240,14 +240,14 @@ namespace JewelryMaster
                         if (mIndex > 0)
                         {
                             mIndex--;
-                            doSeCursol = true;
+                            doSeCursor = true;
                         }
                         else
                         {
                             if (mIndexOffset > 0)
                             {
                                 mIndexOffset--;
-                                doSeCursol = true;
+                                doSeCursor = true;
                             }
                         }
                         // A fresh press gets the long first delay; a continued hold gets the short
@@ -269,7 +269,7 @@ namespace JewelryMaster
                         if (mIndex < 2)
                         {
                             mIndex++;
-                            doSeCursol = true;
+                            doSeCursor = true;
                         }
                         else
                         {
@@ -278,7 +278,7 @@ namespace JewelryMaster
                             if (mIndexOffset < SaveData.REPLAY_NUM - 3)
                             {
                                 mIndexOffset++;
-                                doSeCursol = true;
+                                doSeCursor = true;
                             }
                         }
                         mRepeatWait = input.MenuDown ? REPEAT_START : REPEAT_INTER;
@@ -293,7 +293,7 @@ namespace JewelryMaster
 
                 // The record index and cached slot are refreshed only when the cursor actually
                 // moved, so a blocked move at an end keeps the same slot.
-                if (doSeCursol)
+                if (doSeCursor)
                 {
                     Global.audioManager.PlaySE("se_cursor");
                     Global.mRecordIdx = mIndexOffset + mIndex;
@@ -453,12 +453,12 @@ namespace JewelryMaster
 
             if (mIndexOffset > 0)
             {
-                spriteBatch.Draw(mCursolTex, new Vector2(1150, 212), new Rectangle(0, 0, 128, 32), Color.White);
+                spriteBatch.Draw(mCursorTex, new Vector2(1150, 212), new Rectangle(0, 0, 128, 32), Color.White);
                 spriteBatch.DrawString(Global.mFont, "NEW", new Vector2(1300, 192), Color.White);
             }
             if (mIndexOffset < SaveData.REPLAY_NUM - 3)
             {
-                spriteBatch.Draw(mCursolTex, new Vector2(1150, 756), new Rectangle(0, 32, 128, 32), Color.White);
+                spriteBatch.Draw(mCursorTex, new Vector2(1150, 756), new Rectangle(0, 32, 128, 32), Color.White);
                 spriteBatch.DrawString(Global.mFont, "OLD", new Vector2(1300, 736), Color.White);
             }
 

@@ -451,7 +451,7 @@ namespace JewelryMaster
 
                     // Any failure counts as no existing file and goes straight to writing; the
                     // write re-checks the device itself.
-                    bool e = false;
+                    bool exists = false;
 
                     if (mStorageDevice != null && mStorageDevice.IsConnected)
                     {
@@ -460,7 +460,7 @@ namespace JewelryMaster
                             using (StorageContainer c = mStorageDevice.OpenContainer(CONTAINER_NAME))
                             {
                                 string fn = Path.Combine(c.Path, FILE_NAME);
-                                e = File.Exists(fn);
+                                exists = File.Exists(fn);
                             }
                         }
                         catch
@@ -468,7 +468,7 @@ namespace JewelryMaster
                         }
                     }
 
-                    if (e)
+                    if (exists)
                     {
                         state = State.S_ShowMsgBox_Override;
                     }
