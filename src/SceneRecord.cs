@@ -83,7 +83,7 @@ namespace JewelryMaster
             // alpha is not used in Draw.
             if (mAlpha.A < 5)
             {
-                mAlpha.A = (byte)255;
+                mAlpha.A = 255;
             }
             else
             {
