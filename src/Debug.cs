@@ -81,7 +81,7 @@ namespace JewelryMaster
             /// constructor, so this one exists only to set the defaults: shown, not animated, width
             /// 4, yellow.
             /// </summary>
-            public FieldLine(bool _B)
+            public FieldLine(bool _Unused)
             {
                 mEnable = true;
                 mAnime = false;
