@@ -115,8 +115,6 @@ namespace JewelryMaster
                   this.mState = State.TITLE_VIEW;
                   break;
               case State.TITLE_VIEW:
-                  if (this.mStoryThread.IsAlive || this.mBgThread.IsAlive || this.mGamePartsThread.IsAlive)
-                      break;
                   bool pressed = false;
                   // All four controller slots are polled, and the first one holding Start or A
                   // becomes the active PlayerIndex. A lower index wins if several are pressed on
@@ -183,6 +181,8 @@ namespace JewelryMaster
                       this.mState = State.TITLE_VIEW;
                   break;
               case State.SELECT_STORAGE_BEGIN:
+                  if (this.mStoryThread.IsAlive || this.mBgThread.IsAlive || this.mGamePartsThread.IsAlive)
+                      break;
                   // In trial mode, storage selection is skipped and the scene goes straight to the
                   // main menu without a storage device.
                   if (Guide.IsTrialMode)
@@ -228,7 +228,7 @@ namespace JewelryMaster
           Thread.CurrentThread.SetProcessorAffinity(new int[] { 3 });
           // mStoryLoading, mBgLoading and mGamePartsLoading are set on worker threads and are only written in the code shown.
           // The content manager's cache is not thread-safe, so the three preloaders take turns on
-          // it, and TITLE_VIEW waits for their threads to end before the main menu loads.
+          // it, and SELECT_STORAGE_BEGIN waits for their threads to end before the main menu loads.
           this.mStoryLoading = true;
           Monitor.Enter(this.Game.Content);
           this.Game.Content.Load<Texture2D>("Image/CHARACTER/huki01");
